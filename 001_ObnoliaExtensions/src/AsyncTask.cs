@@ -1,0 +1,28 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Obnolia.Extensions
+{
+    public static class AsyncTask
+    {
+        private static TaskFactory _taskFactory
+        {
+            get
+            {
+                return new TaskFactory(CancellationToken.None, TaskCreationOptions.None, TaskContinuationOptions.None,
+                    TaskScheduler.Default);
+            }
+        }
+
+        public static TResult RunSync<TResult>(Func<Task<TResult>> func)
+        {
+            return _taskFactory.StartNew(func).Unwrap().GetAwaiter().GetResult();
+        }
+
+        public static void RunSync(Func<Task> func)
+        {
+            _taskFactory.StartNew(func).Unwrap().GetAwaiter().GetResult();
+        }
+    }
+}

@@ -1,0 +1,75 @@
+namespace Melvalio.Poco.Constants
+{
+    public class AppRules
+    {
+        public const string UsersRead = "Users_Read";
+        public const string UsersEdit = "Users_Edit";
+        public const string AmmunitionRead = "Ammunition_Read";
+        public const string AmmunitionEdit = "Ammunition_Edit";
+        public const string BulletsRead = "Bullets_Read";
+        public const string BulletsEdit = "Bullets_Edit";
+        public const string PushNotificationsRead = "Push Notifications_Read";
+        public const string PushNotificationsEdit = "Push Notifications_Edit";
+        public const string HomescreenVideosRead = "Homescreen Videos_Read";
+        public const string HomescreenVideosEdit = "Homescreen Videos_Edit";
+        public const string HomescreenAdsRead = "Homescreen Ads_Read";
+        public const string HomescreenAdsEdit = "Homescreen Ads_Edit";
+        public const string BarrelsRead = "Barrels_Read";
+        public const string BarrelsEdit = "Barrels_Edit";
+        public const string CalibersRead = "Calibers_Read";
+        public const string CalibersEdit = "Calibers_Edit";
+        public const string ErrataEntriesRead = "Errata Entries_Read";
+        public const string ErrataEntriesEdit = "Errata Entries_Edit";
+        public const string GrainBulletsRead = "Grain Bullets_Read";
+        public const string GrainBulletsEdit = "Grain Bullets_Edit";
+        public const string GrainsRead = "Grains_Read";
+        public const string GrainsEdit = "Grains_Edit";
+        public const string GunsRead = "Guns_Read";
+        public const string GunsEdit = "Guns_Edit";
+        public const string PowderEntriesRead = "Powder Entries_Read";
+        public const string PowderEntriesEdit = "Powder Entries_Edit";
+        public const string PowdersRead = "Powders_Read";
+        public const string PowdersEdit = "Powders_Edit";
+        public const string PrimersRead = "Primers_Read";
+        public const string PrimersEdit = "Primers_Edit";
+        public const string RangeLogsRead = "Range Logs_Read";
+        public const string RangeLogsEdit = "Range Logs_Edit";
+        public const string SectionsRead = "Sections_Read";
+        public const string SectionsEdit = "Sections_Edit";
+        public const string ShootingApplicationsRead = "Shooting Applications_Read";
+        public const string ShootingApplicationsEdit = "Shooting Applications_Edit";
+        public const string UserNotesRead = "User Notes_Read";
+        public const string UserNotesEdit = "User Notes_Edit";
+        public const string VendorsRead = "Vendors_Read";
+        public const string VendorsEdit = "Vendors_Edit";
+        public const string UserGroupsRead = "User Groups_Read";
+        public const string UserGroupsEdit = "User Groups_Edit";
+        public const string FourDofBulletsRead = "4DOF_Read";
+        public const string FourDofBulletsEdit = "4DOF_Edit";
+        public const string BcBulletsRead = "BC_Read";
+        public const string BcBulletsEdit = "BC_Edit";
+        public const string AmmunitionTypesRead = "Ammunition Types_Read";
+        public const string AmmunitionTypesEdit = "Ammunition Types_Edit";
+        public const string CategoriesRead = "Categories_Read";
+        public const string CategoriesEdit = "Categories_Edit";
+        public const string CompaniesRead = "Companies_Read";
+        public const string CompaniesEdit = "Companies_Edit";
+        public const string BoreDiametersRead = "Bore Diameters_Read";
+        public const string FavoritesRead = "Favorites_Read";
+        public const string FavoritesEdit = "Favorites_Edit";
+        public const string CalculationResultsRead = "Calculation Results_Read";
+        public const string CalculationResultsEdit = "Calculation Results_Edit";
+        public const string SensitivityFactorsRead = "Sensitifiy Factors_Read";
+        public const string SensitivityFactorsEdit = "Sensitifiy Factors_Edit";
+        public const string CartridgesRead = "Cartridges_Read";
+        public const string CartridgesEdit = "Cartridges_Edit";
+        public const string CustomersRead = "Customers_Read";
+        public const string CustomersEdit = "Customers_Edit";
+        public const string TicketsRead = "Tickets_Read";
+        public const string TicketsEdit = "Tickets_Edit";
+        public const string QueuesRead = "Queues_Read";
+        public const string QueuesEdit = "Queues_Edit";
+        public const string ReadyVaultsRead = "ReadyVaults_Read";
+        public const string ReadyVaultUsersRead = "ReadyVaults_Read";
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melvalio.Poco.Enums
+{
+    public enum BulletType
+    {
+        Rifle,
+        Handgun,
+        LeadHandgun
+    }
+}

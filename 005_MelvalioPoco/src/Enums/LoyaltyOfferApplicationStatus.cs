@@ -1,0 +1,9 @@
+namespace Melvalio.Poco.Enums
+{
+    public enum LoyaltyOfferApplicationStatus
+    {
+        Pending,
+        Approved,
+        Denied
+    }
+}

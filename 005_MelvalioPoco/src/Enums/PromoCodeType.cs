@@ -1,0 +1,7 @@
+namespace Melvalio.Poco.Enums
+{
+    public enum PromoCodeType
+    {
+        OneYearSubscription
+    }
+}

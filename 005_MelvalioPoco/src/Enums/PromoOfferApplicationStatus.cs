@@ -1,0 +1,9 @@
+namespace Melvalio.Poco.Enums
+{
+    public enum PromoOfferApplicationStatus
+    {
+        Pending,
+        Approved,
+        Denied
+    }
+}

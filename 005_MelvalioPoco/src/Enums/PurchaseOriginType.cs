@@ -1,0 +1,9 @@
+namespace Melvalio.Poco.Enums
+{
+    public enum PurchaseOriginType
+    {
+        Individual,
+        Group,
+        Edition
+    }
+}

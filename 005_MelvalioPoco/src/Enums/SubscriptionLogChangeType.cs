@@ -1,0 +1,10 @@
+namespace Melvalio.Poco.Enums
+{
+    public enum SubscriptionLogChangeType
+    {
+        DateChanged,
+        SubscriptionCanceled,
+        SubscriptionRevoked,
+        SubscriptionAdded
+    }
+}

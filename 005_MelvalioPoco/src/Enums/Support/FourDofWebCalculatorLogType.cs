@@ -1,0 +1,8 @@
+namespace Melvalio.Poco.Enums.Support
+{
+    public enum FourDofWebCalculatorLogType
+    {
+        Undefined,
+        Calculation
+    }
+}

@@ -1,0 +1,11 @@
+namespace Melvalio.Poco.Enums.Support;
+
+public enum OrganizationFileType
+{
+    EDI,
+    Freight,
+    Ffl,
+    Agreement,
+    GiftPolicy,
+    Logo
+}

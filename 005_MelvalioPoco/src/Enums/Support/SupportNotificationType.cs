@@ -1,0 +1,9 @@
+namespace Melvalio.Poco.Enums.Support;
+
+public enum SupportNotificationType
+{
+    Ticket,
+    Contact,
+    KnowledgeBase,
+    StaleTickets
+}

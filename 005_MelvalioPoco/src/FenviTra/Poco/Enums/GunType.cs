@@ -1,0 +1,7 @@
+namespace FenviTra.Poco.Enums;
+
+public enum GunType
+{
+    Handgun = 0,
+    Rifle = 1
+}

@@ -1,0 +1,9 @@
+namespace FenviTra.Poco.Enums;
+
+public enum SectionType
+{
+    EmbeddedPdf,
+    BulletGuide,
+    ReloadingData,
+    PdfCollection
+}

@@ -1,0 +1,9 @@
+using Melvalio.Poco.Interfaces;
+
+namespace Melvalio.Poco.Models.HarrisData;
+
+public class OrderItemHarrisProductModel 
+{
+    public string Upc { get; set; }
+    public int Qty { get; set; }
+}

@@ -1,0 +1,12 @@
+using Melvalio.Poco.Extensions;
+using Melvalio.Poco.Interfaces;
+
+namespace Melvalio.Poco.Models.HarrisData
+{
+    public class ReadyToShipResult
+    {
+        public string SalesOrderId { get; set; }
+        public bool IsSuccessful { get; set; }
+        public string Errors { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melvalio.Poco.Models.Loyalty;
+
+public enum OrderStatus
+{
+    Processing,
+    Pending,
+    Complete,
+    Cancelled
+}

@@ -1,0 +1,8 @@
+namespace Melvalio.Poco.Models.Security;
+
+public enum LockStatus
+{
+    Unknown,
+    Locked,
+    Unlocked
+}

@@ -1,0 +1,9 @@
+namespace Melvalio.Poco.Models.Security;
+
+public enum MessageType
+{
+    None,
+	LockChangeEvent,
+	NewDeviceProvisioned,
+	DeviceReset
+}

@@ -1,0 +1,6 @@
+namespace Melvalio.Poco.Models.Support.Customers;
+
+public interface IWithId
+{
+    string? Id { get; }
+}

@@ -1,0 +1,9 @@
+namespace Melvalio.Shared
+{
+    public enum AveragingType
+    {
+        None,
+        Time,
+        Data,
+    }
+}

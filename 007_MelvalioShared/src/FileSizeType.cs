@@ -1,0 +1,14 @@
+namespace Melvalio.Shared
+{
+    /// <summary>
+    /// File size User has selected
+    /// </summary>
+    public enum FileSizeType
+    {
+        Mobile,
+        Web,
+        FullSize,
+        NonImage,
+        Video
+    }
+}

@@ -1,0 +1,11 @@
+using Melvalio.Shared.Models;
+
+namespace Melvalio.Shared
+{
+    public class LocalResultPhoto : ResultPhoto
+    {
+        public LocalResultPhoto()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Melvalio.Shared.Models
+{
+    public enum TargetDirectionSpeedUnit
+    {
+        Moa,
+        Mrad,
+        Feet,
+        Meters
+    }
+}

@@ -1,0 +1,7 @@
+namespace Melvalio.Shared.Models
+{
+    public class VideoViewModel
+    {
+        public string Url { get; set; }
+    }
+}

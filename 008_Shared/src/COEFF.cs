@@ -1,0 +1,43 @@
+using Melvalio.Shared;
+
+public class COEFF
+{
+	public float CDFF;
+	public float CNAFF;
+	public float CLPFF;
+	public float CLDFF;
+	public float CXFFF;
+	public float TRIM; //TRIM;
+	public float PHITRM; //PHITRM;
+	public float XFIN;
+	public float CX0T;
+	public int NCX; //NCX;
+	public int NCNP; //NCNP;
+	public float[] CM = new float[31];
+	public float[] CXS = new float[31];
+	public float[] CX2S = new float[31];
+	public float[] CX4S = new float[31];
+	public float[] CNAS = new float[31];
+	public float[] CNA3S = new float[31];
+	public float[] CNQS = new float[31];
+	public float[] CYPS = new float[31];
+	public float[] CYGS = new float[31];
+	public float[] CZGS = new float[31];
+	public float[] CZDS = new float[31];
+	public float[] CMAS = new float[31];
+	public float[] CMA3S = new float[31];
+	public float[] CMA5S = new float[31];
+	public float[] CMQS = new float[31];
+	public float[] CMQ2S = new float[31];
+	public float[,] CNPS = new float[31, 15];
+	public float[] CAOA = new float[15];
+	public float[] CNPT = new float[15];
+	public float[] CNGS = new float[31];
+	public float[] CMGS = new float[31];
+	public float[] CMDS = new float[31];
+	public float[] CNSS = new float[31];
+	public float[] CLPS = new float[31];
+	public float[] CLDS = new float[31];
+	public float[] CLGS = new float[31];
+	public float[] CXFS = new float[31];
+};

@@ -1,0 +1,6 @@
+public class Chk
+{
+	public float ZMGUN;
+	public float PRGUN;
+	public float TGUN;
+};

@@ -1,0 +1,31 @@
+public class EARTHPARAM
+{
+	public float WE;
+	public float SL;
+	public float CL;
+	public float CLSA;
+	public float CLCA;
+	public float SA;
+	public float CA;
+	public float ELATITUDE;
+	public float EAZMUTH;
+	public float REQ;
+	public float ACX;
+	public float ACY;
+	public float ACZ;
+	public float ACU;
+	public float ACV;
+	public float ACW;
+	public float ARX;
+	public float ARY;
+	public float ARZ;
+	public float ARU;
+	public float ARV;
+	public float ARW;
+	public float APX;
+	public float APY;
+	public float APZ;
+	public float APU;
+	public float APV;
+	public float APW;
+};

@@ -1,0 +1,34 @@
+public class MISC
+{
+	public float TWOPIE;
+	public float PIE;
+	public float RADDEG;
+	public float DEGRAD;
+	public float G;
+	public float AOASQMAX;
+	public float TPRT;
+	public float SPRT;
+	public float SPLO;
+	public float TPLT_L;
+	public float TPLT_H;
+	public float TPLT_S;
+	public float TPLT_E;
+	public float TFINAL;
+	public float ZFINAL;
+	public float SFINAL;
+	public int ICORIOLIS;
+	public int GRAVITY;
+	public float AZYI;
+	public float PIE_STD;
+	public int NRKK;
+	public int IDONE;
+	public int IPRT_COUNT;
+	public int IPLO_COUNT;
+	public int IPHI_COUNT;
+	public int ISCR;
+	public int ITX1;
+	public int ITX2;
+	public int IYAW;
+	public int IJUMP;
+	public int IREP;
+};

@@ -1,0 +1,43 @@
+using Melvalio.Shared;
+
+public class SSET4
+{
+	public float SGYRO; //SGYRO;
+	public float CMACG; //CMACG;
+	public float VE; //VE;
+	public float BV; //BV;
+	public float UW; //UW;
+	public float VW; //VW;
+	public float WW; //WW;
+	public float ST; //ST;
+	public float CT; //CT;
+	public float SS; //SS;
+	public float CS; //CS;
+	public float AMACH; //AMACH;
+	public float AEPS2; //AEPS2;
+	public float AEPSQ; //AEPSQ;
+	public float QA; //QA;
+	public float QAOM; //QAOM;
+	public float PDO2V; //PDO2V;
+	public float QAP; //QAP;
+	public float CXT4D; //CXT4D;
+	public float CYPA4D; //CYPA4D;
+	public float CNA4D; //CNA4D;
+	public float CLP4D; //CLP4D;
+	public float CLD4D; //CLD4D;
+	public float AKR; //AKR;
+	public float DBSQT; //DBSQT;
+	public float THET; //THET;
+	public float PSI; //PSI;
+	public float GAM; //GAM;
+	public float DEL; //DEL;
+	public float THROM; //THROM;
+	public float THROIX; //THROIX;
+	public float AKF; //AKF;
+	public float AKS; //AKS;
+	public float AWF; //AWF;
+	public float AWS; //AWS;
+	public float HITVI; //HITVI;
+	public float HITHI; //HITHI;
+	public int IGYRO; //IGYRO;
+};
