@@ -28,7 +28,7 @@ namespace Melvalio.Shared
             }
             else
             {
-                var caliber = Length.FromInches((float)(match != null ? match.DiameterInInches : (!result ? 0 : boreDiameter)));
+                var caliber = match != null ? Length.FromInches(match.DiameterInInches) : Length.FromMillimeters(!result ? 0 : boreDiameter);
                 diameter = (float)ObnoliaMath.Clamp(caliber.Millimeters, 4.32f, 12.7f, 2);
             }
 

@@ -15,6 +15,10 @@ namespace Melvalio.Shared
     {
         [Display(Name = "US Standard")]
         UsStandard,
+        [Display(Name = "US Standard")]
+        English = UsStandard,
+        [Display(Name = "US Standard")]
+        Imperial = UsStandard,
         [Display(Name = "Metric")]
         Metric,
     }

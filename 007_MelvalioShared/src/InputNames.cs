@@ -2,6 +2,7 @@ using Melvalio.Shared.Helpers;
 using Microsoft.Maui.Storage;
 using UnitsNet;
 using UnitsNet.Units;
+using PressureUnit = Melvalio.Shared.Helpers.PressureUnit;
 
 namespace Melvalio.Shared
 {
@@ -61,47 +62,47 @@ namespace Melvalio.Shared
         public const float ImpactWindageDefault = 0f;
         public const int WindUnitsDefault = 0;
 
-        public static float MVelocityDefault(UnitOfMeasure unit, bool isStandard)
+        public static float MVelocityDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 300 : 1000 : unit == UnitOfMeasure.Metric ? 800 : 2600;
         }
 
-        public static float MaxRangeDefault(UnitOfMeasure unit, bool isStandard)
+        public static float MaxRangeDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 300 : 500 : unit == UnitOfMeasure.Metric ? 500 : 500;
         }
 
-        public static float ZeroRangeDefault(UnitOfMeasure unit, bool isStandard)
+        public static float ZeroRangeDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 50 : 100 : unit == UnitOfMeasure.Metric ? 100 : 100;
         }
 
-        public static float WindSpeedDefault(UnitOfMeasure unit, bool isStandard)
+        public static float WindSpeedDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 0 : 0 : unit == UnitOfMeasure.Metric ? 0 : 0;
         }
 
-        public static float AltitudeDefault(UnitOfMeasure unit, bool isStandard)
+        public static float AltitudeDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 0 : 0 : unit == UnitOfMeasure.Metric ? 0 : 0;
         }
 
-        public static float PressureDefault(UnitOfMeasure unit, bool isStandard)
+        public static float PressureDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 1013.2933f : 29.92f : unit == UnitOfMeasure.Metric ? 569.9775f : 29.92f;
         }
 
-        public static float TemperatureDefault(UnitOfMeasure unit, bool isStandard)
+        public static float TemperatureDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 15 : 59 : unit == UnitOfMeasure.Metric ? 15 : 59;
         }
 
-        public static float DistanceDefault(UnitOfMeasure unit, bool isStandard)
+        public static float DistanceDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 300 : 1000 : unit == UnitOfMeasure.Metric ? 500 : 500;
         }
 
-        public static float SightHeightDefault(UnitOfMeasure unit, bool isStandard)
+        public static float SightHeightDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 5 : 1.5f : unit == UnitOfMeasure.Metric ? 5 : 1.5f;
         }
@@ -121,7 +122,7 @@ namespace Melvalio.Shared
             return unit == UnitOfMeasure.Metric ? 21 : 70;
         }
 
-        public static float IntervalDefault(UnitOfMeasure unit, bool isStandard)
+        public static float IntervalDefault(UnitOfMeasure unit, bool isStandard = false)
         {
             return isStandard ? unit == UnitOfMeasure.Metric ? 50 : 100 : unit == UnitOfMeasure.Metric ? 100 : 100;
         }
@@ -149,9 +150,9 @@ namespace Melvalio.Shared
                     }
                 case Pressure:
                     {
-                        var pressureUnits = (PressureUnit)Preferences.Get("UserPressureUnit", (int)PressureUnit.Inches);
+                        var pressureUnits = (PressureUnit)Preferences.Get("UserPressureUnit", (int)PressureUnit.InHG);
 
-                        if (pressureUnits == PressureUnit.Inches)
+                        if (pressureUnits == PressureUnit.InHG)
                         {
                             value = 29.92f;
                         }

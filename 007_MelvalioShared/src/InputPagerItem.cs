@@ -5,8 +5,8 @@ using System.Reflection;
 using UnitsNet;
 using UnitsNet.Units;
 using Microsoft.Maui.Storage;
-using static Melvalio.Shared.Helpers;
-using static Melvalio.Shared.UnitConversion;
+using Melvalio.Shared.Helpers;
+using Melvalio.Shared.UnitConversion;
 
 
 namespace Melvalio.Shared
@@ -143,7 +143,7 @@ namespace Melvalio.Shared
             return displayAttributes?.NamedArguments.FirstOrDefault().TypedValue.Value.ToString();
 
         }
-        private static (string, string, string, string) CorrectCustomUnits(BallisticsInput input, Helpers.UnitOfMeasure units)
+        private static (string, string, string, string) CorrectCustomUnits(BallisticsInput input, UnitOfMeasure units)
         {
 
             SpeedUnit windSpeedUnit = (SpeedUnit)Preferences.Get("UserWindSpeedUnit", (int)SpeedUnit.MilePerHour);
@@ -197,7 +197,7 @@ namespace Melvalio.Shared
             return (windStringValue, altitudeValue, pressureValue, temperatureUnit);
         }
 
-        private static (string, string, string, string) CorrectCustomUnits(FourDofInput fourDofInput, Helpers.UnitOfMeasure units)
+        private static (string, string, string, string) CorrectCustomUnits(FourDofInput fourDofInput, UnitOfMeasure units)
         {
 
             SpeedUnit windSpeedUnit = (SpeedUnit)Preferences.Get("UserWindSpeedUnit", (int)SpeedUnit.MilePerHour);
@@ -229,7 +229,7 @@ namespace Melvalio.Shared
 
             if (units == UnitOfMeasure.Metric)
             {
-                fourDofInput.UserInput.AirPressure = (float)PressureConversion.From(fourDofInput.UserInput.AirPressure, Helpers.PressureUnit.Mbar).As(pressureUnit);
+                fourDofInput.UserInput.AirPressure = (float)PressureConversion.From(fourDofInput.UserInput.AirPressure, Helpers.PressureUnit.MmHG).As(pressureUnit);
             }
             else
             {

@@ -38,6 +38,11 @@ namespace Melvalio.Shared
 
 		#endregion
 
+		public static FourDofInput Get4DOFInputFromStorage()
+		{
+			return Get4DOFInputFromStorage(null, null);
+		}
+
 		public static FourDofInput Get4DOFInputFromStorage(Bullet bullet, Favorite favorite, UnitOfMeasure? overridenOutputUnits = null)
 		{
 			var fourDofInput = new FourDofInput();
@@ -791,11 +796,11 @@ namespace Melvalio.Shared
 				{
 					if (outputDestinationUnits == UnitOfMeasure.Metric)
 					{
-						hud.Distance = (float)Length.FromFeet(hud.Distance).Meters.Clamp(inputs.MaxRangeMin, inputs.MaxRangeMax, inputs.MaxRangePrecision);
+						hud.Distance = (float)Length.FromYards(hud.Distance).Meters.Clamp(inputs.MaxRangeMin, inputs.MaxRangeMax, inputs.MaxRangePrecision);
 					}
 					else
 					{
-						hud.Distance = (float)Length.FromMeters(hud.Distance).Feet.Clamp(inputs.MaxRangeMin, inputs.MaxRangeMax, inputs.MaxRangePrecision);
+						hud.Distance = (float)Length.FromMeters(hud.Distance).Yards.Clamp(inputs.MaxRangeMin, inputs.MaxRangeMax, inputs.MaxRangePrecision);
 					}
 				}
 

@@ -7,6 +7,10 @@ namespace Melvalio.Poco.Enums
         DevFeature1,
         Beta,
         Prod,
-        QA
+        QA,
+        Development = Dev,
+        Feature = DevFeature1,
+        Production = Prod,
+        Testing = QA
     }
 }

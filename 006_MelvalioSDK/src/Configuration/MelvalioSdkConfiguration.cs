@@ -46,6 +46,10 @@ namespace Melvalio.SDK.Configuration
                     break;
             }
 
+            var localApiUrl = Environment.GetEnvironmentVariable("MELVALIO_API_URL"); // a Melvalio server on this machine (stubs/Server)
+            if (!string.IsNullOrEmpty(localApiUrl))
+                GlobalConfig.Authority = GlobalConfig.BaseApiUrl = localApiUrl;
+
             GlobalConfig.EndpointManager = new EndpointManager();
         }
 

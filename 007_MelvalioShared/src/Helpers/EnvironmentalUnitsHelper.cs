@@ -21,11 +21,11 @@ namespace Melvalio.Shared.Helpers
             {
                 if (method == UnitOfMeasure.Imperial)
                 {
-                    Microsoft.Maui.Storage.Preferences.Set(PressureUnitKey, (int)PressureUnit.InchOfMercury);
+                    Microsoft.Maui.Storage.Preferences.Set(PressureUnitKey, (int)PressureUnit.InHG);
                 }
                 else
                 {
-                    Microsoft.Maui.Storage.Preferences.Set(PressureUnitKey, (int)PressureUnit.Hectopascal);
+                    Microsoft.Maui.Storage.Preferences.Set(PressureUnitKey, (int)PressureUnit.HPa);
                 }
 
                 if (method == UnitOfMeasure.Imperial)

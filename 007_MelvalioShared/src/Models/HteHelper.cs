@@ -114,7 +114,7 @@ namespace Melvalio.Shared.Models
             var mappedTable = output.MelvalioResults.Select(m =>
             {
                 var windage = FourDofOutput.GetWindage(originalInput, m, resultsIn, dragFunction);
-                var zeroWind = Hud4DofCaluclationResult.WindDriftCorrection(resultsIn, originalInput.UserInput.UnitsOption == 0 ? UnitOfMeasure.UsStandard : UnitOfMeasure.Metric, originalInput.UserInput.RangeUnitsOption == 0 ? UnitOfMeasure.UsStandard : UnitOfMeasure.Metric, originalInput.UserInput.Distance, originalInput.UserInput.ZeroRangeOption == 1);
+                var zeroWind = Hud4DofCaluclationResult.WindDriftCorrection(resultsIn, originalInput.UserInput.UnitsOption == 1 ? UnitOfMeasure.UsStandard : UnitOfMeasure.Metric, originalInput.UserInput.RangeUnitsOption == 1 ? UnitOfMeasure.UsStandard : UnitOfMeasure.Metric, originalInput.UserInput.Distance, originalInput.UserInput.ZeroRangeOption == 1);
 
                 return new FourDofOutput()
                 {

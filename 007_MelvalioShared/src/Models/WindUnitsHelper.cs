@@ -11,9 +11,9 @@ namespace Melvalio.Shared.Models
     {
         public static List<EnumValue> WindSpeedUnits = new List<EnumValue>()
         {
-            new EnumValue() { Value = 15, DisplayName = "MPH" },
-            new EnumValue() { Value = 12, DisplayName = "M/S" },
-            new EnumValue() { Value = 6, DisplayName = "KPH" },
+            new EnumValue() { Value = (int)UnitsNet.Units.SpeedUnit.MilePerHour, DisplayName = "MPH" },
+            new EnumValue() { Value = (int)UnitsNet.Units.SpeedUnit.MeterPerSecond, DisplayName = "M/S" },
+            new EnumValue() { Value = (int)UnitsNet.Units.SpeedUnit.KilometerPerHour, DisplayName = "KPH" },
         };
 
         public static string GetAbbreviation(WindUnits windUnits)

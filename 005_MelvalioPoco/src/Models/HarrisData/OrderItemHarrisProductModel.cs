@@ -1,4 +1,3 @@
-using Melvalio.Poco.Interfaces;
 
 namespace Melvalio.Poco.Models.HarrisData;
 

@@ -1,5 +1,4 @@
 using Melvalio.Poco.Extensions;
-using Melvalio.Poco.Interfaces;
 
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using Melvalio.Poco.Interfaces;
 using Melvalio.Poco.Models.Support.Customers;
 
 using Newtonsoft.Json;

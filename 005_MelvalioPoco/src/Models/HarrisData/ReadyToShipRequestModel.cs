@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Melvalio.Poco.Extensions;
-using Melvalio.Poco.Helpers;
 
 namespace Melvalio.Poco.Models.HarrisData
 {

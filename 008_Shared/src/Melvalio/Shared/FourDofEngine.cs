@@ -2268,7 +2268,7 @@ namespace Melvalio.Shared
                     break;
                 }
 
-                if (DERIV.T == MISC.TFINAL)
+                if (DERIV.T >= MISC.TFINAL)
                 {
                     SAVE = MISC.TFINAL;
                     IPTP = 1;

@@ -1,0 +1,10 @@
+namespace Obnolia.Extensions.SupportingClasses
+{
+    public enum Phase
+    {
+        Years,
+        Months,
+        Days,
+        Done
+    }
+}

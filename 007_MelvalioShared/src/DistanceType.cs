@@ -1,0 +1,8 @@
+namespace Melvalio.Shared
+{
+    public enum DistanceType
+    {
+        Yards,
+        Meters,
+    }
+}

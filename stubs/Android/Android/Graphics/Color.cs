@@ -1,0 +1,36 @@
+// Stand-in for Android.Graphics.Color: an ARGB colour.
+using System.Globalization;
+
+namespace Android.Graphics
+{
+    public struct Color
+    {
+        public Color(int r, int g, int b) : this(r, g, b, 255) { }
+
+        public Color(int r, int g, int b, int a)
+        {
+            R = (byte)r;
+            G = (byte)g;
+            B = (byte)b;
+            A = (byte)a;
+        }
+
+        public byte R { get; }
+        public byte G { get; }
+        public byte B { get; }
+        public byte A { get; }
+
+        public static Color White => new Color(255, 255, 255);
+
+        public int ToArgb() => A << 24 | R << 16 | G << 8 | B;
+
+        /// <summary>#RRGGBB or #AARRGGBB.</summary>
+        public static Color ParseColor(string colorString)
+        {
+            uint argb = uint.Parse(colorString.TrimStart('#'), NumberStyles.HexNumber);
+            if (colorString.Length == 7)
+                argb |= 0xFF000000;
+            return new Color((int)(argb >> 16 & 0xFF), (int)(argb >> 8 & 0xFF), (int)(argb & 0xFF), (int)(argb >> 24));
+        }
+    }
+}
