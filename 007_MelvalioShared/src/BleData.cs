@@ -25,6 +25,7 @@ namespace Melvalio.Shared
         public bool IsTemperatureAvailable { get; set; }
         public bool IsPressureAvailable { get; set; }
         public bool IsWindSpeedAvailable { get; set; }
+        public bool IsWeatherAvailable => IsWindSpeedAvailable || IsTemperatureAvailable || IsPressureAvailable || IsHumidityAvailable || IsAltitudeAvailable;
 
         public float Elevation { get; set; }
         public float ElevationAccuracy { get; set; }

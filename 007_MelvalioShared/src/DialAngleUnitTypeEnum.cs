@@ -21,5 +21,14 @@ namespace Melvalio.Shared
         Imperial = UsStandard,
         [Display(Name = "Metric")]
         Metric,
+        // Group analysis lengths (ImpactLocationActivity): Inch/Yard mean US Standard and Millimeter/Meter Metric, adjacent so Inch + 1 is Millimeter.
+        [Display(Name = "US Standard")]
+        Inch = UsStandard,
+        [Display(Name = "Metric")]
+        Millimeter = Metric,
+        [Display(Name = "US Standard")]
+        Yard = UsStandard,
+        [Display(Name = "Metric")]
+        Meter = Metric,
     }
 }

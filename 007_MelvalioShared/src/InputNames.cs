@@ -89,7 +89,7 @@ namespace Melvalio.Shared
 
         public static float PressureDefault(UnitOfMeasure unit, bool isStandard = false)
         {
-            return isStandard ? unit == UnitOfMeasure.Metric ? 1013.2933f : 29.92f : unit == UnitOfMeasure.Metric ? 569.9775f : 29.92f;
+            return isStandard ? unit == UnitOfMeasure.Metric ? 1013.2933f : 29.92f : unit == UnitOfMeasure.Metric ? 1013.2933f : 29.92f;
         }
 
         public static float TemperatureDefault(UnitOfMeasure unit, bool isStandard = false)

@@ -33,7 +33,7 @@ namespace Melvalio.Shared
         private string windSpeedUnit;
         private string impactHeightUnit;
         private string impactWindagehUnit;
-        public Inputs(UnitOfMeasure inputUnits, UnitOfMeasure outputUnits, bool isStandard, ResultsIn? impactWindageResultsIn = null)
+        public Inputs(UnitOfMeasure inputUnits = UnitOfMeasure.UsStandard, UnitOfMeasure outputUnits = UnitOfMeasure.UsStandard, bool isStandard = false, ResultsIn? impactWindageResultsIn = null)
         {
             IsStandard = isStandard;
             InputUnits = inputUnits;

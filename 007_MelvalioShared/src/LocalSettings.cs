@@ -165,7 +165,7 @@ namespace Melvalio.Shared
 			var input = fourDofInput;
 			var correctedInput = CorrectCustomUnitVariables(
 				input,
-				input.UserInput.RangeUnitsOption == 1 ? UnitOfMeasure.English : UnitOfMeasure.Metric,
+				input.UserInput.UnitsOption == 1 ? UnitOfMeasure.English : UnitOfMeasure.Metric,
 				(float) target.WindSpeed,
 				0f,
 				0f,
@@ -603,8 +603,16 @@ namespace Melvalio.Shared
 			}
 
 			var json = PreferencesHelper.GetJson<Poco.Models.Users.MyInfoViewModel>("SsoUser", "");
-			calculationResult.UserId = json.Id;
+			calculationResult.UserId = json?.Id;
 			return calculationResult;
+		}
+
+		public static void SaveLogin(AccessTokenResponse login)
+		{
+			Preferences.Set("AccessToken", login.access_token);
+			Preferences.Set("RefreshToken", login.refresh_token);
+			Preferences.Set("AccessTokenIssueDate", DateTime.UtcNow.ToString());
+			Preferences.Set("RefreshTokenTokenIssueDate", DateTime.UtcNow.ToString());
 		}
 
 		public static void SaveDeviceValues(BleData data, UnitOfMeasure units)

@@ -83,7 +83,9 @@ namespace Melvalio.Stubs.Server
                 data.Users.Add(user);
                 return Results.Ok(user.View());
             });
-            app.MapGet("/api/Users/CheckForAccount", (string email) => new { AccountExists = Find(email) != null });
+            app.MapGet("/api/Users/CheckForAccount", (string email) => string.IsNullOrWhiteSpace(email)
+                ? Results.BadRequest(new { Email = "The Email field is required." })
+                : Results.Ok(new { AccountExists = Find(email) != null }));
             app.MapPost("/api/Users/ForgotPassword", (ForgotPasswordModel model) => Known(model.Email));
             app.MapGet("/api/Verification/SendCodeToEmail", (string email) => Known(email));
             app.MapGet("/api/Users/AccountTypesSelectList", () => data.AccountTypes);

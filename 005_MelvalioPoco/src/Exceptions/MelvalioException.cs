@@ -14,6 +14,7 @@ namespace Melvalio.Poco.Exceptions
         public Dictionary<string, string> HttpErrorKeyVals { get; set; }
 
         public MelvalioException(string humanReadableMessage, Exception originalException = null)
+            : base(humanReadableMessage, originalException)
         {
             HumanReadableMessage = humanReadableMessage;
             OriginalException = originalException;
@@ -26,6 +27,6 @@ namespace Melvalio.Poco.Exceptions
             return this;
         }
 
-        public List<string> Errors => Data?.Values?.Cast<string>()?.ToList() ?? new List<string>();
+        public List<string> Errors => HttpErrorKeyVals?.Values.ToList() ?? new List<string>();
     }
 }

@@ -70,7 +70,7 @@ namespace Melvalio.Shared.Helpers
 
             if (favorite?.IsFourDof != false)
             {
-                var bulletId = favorite?.BulletId ?? Preferences.Get(Engine(IsStandard), "");
+                var bulletId = favorite?.BulletId ?? Preferences.Get("BulletId", "");
                 bullet = GetBulletById(bulletId);
                 if (bullet == null)
                 {
@@ -91,8 +91,8 @@ namespace Melvalio.Shared.Helpers
                     Preferences.Set(Engine(IsStandard) + "Weight", float.Parse(favorite.Weight));
                     if (!favorite.IsFourDof)
                     {
-                        Preferences.Set(Bc + "BallisticCoefficient", float.Parse(favorite.UseG1 ? favorite.G1Coefficient.ToString() : favorite.G7Coefficient.ToString()));
-                        Preferences.Set(Bc + "DragFunction", favorite.UseG1 ? "G1" : "G7");
+                        Preferences.Set("BallisticCoefficient", float.Parse(favorite.UseG1 ? favorite.G1Coefficient.ToString() : favorite.G7Coefficient.ToString()));
+                        Preferences.Set("DragFunction", favorite.UseG1 ? "G1" : "G7");
                     }
                 }
             }
@@ -101,15 +101,16 @@ namespace Melvalio.Shared.Helpers
                 Preferences.Set(Engine(IsStandard) + "Weight", (float)bullet.Weight);
                 if (favorite != null && !favorite.IsFourDof)
                 {
-                    Preferences.Set(Bc + "BallisticCoefficient", (float)(favorite.UseG1 ? bullet.G1Coefficient : bullet.G7Coefficient));
-                    Preferences.Set(Bc + "DragFunction", favorite.UseG1 ? "G1" : "G7");
+                    Preferences.Set("BallisticCoefficient", (float)(favorite.UseG1 ? bullet.G1Coefficient : bullet.G7Coefficient));
+                    Preferences.Set("DragFunction", favorite.UseG1 ? "G1" : "G7");
                 }
             }
         }
 
+        // Both engines' settings are read under their plain names (LocalSettings, Inputs)
         static string Engine(bool isStandard)
         {
-            return isStandard ? Bc : FourDof;
+            return "";
         }
 
         public static HTE_OutputParams Calculate4Dof(Favorite favorite)

@@ -43,9 +43,9 @@ namespace Melvalio.Shared.Models
             WindDriftMrads = (float)FourDofOutput.GetStandardWindage(result, ResultsIn.MRADS);
             ComeUpInches = (float)FourDofOutput.GetStandardComeUp(result, ResultsIn.Inches);
             WindDriftInches = (float)FourDofOutput.GetStandardWindage(result, ResultsIn.Inches);
-            LeadMoa = (float)FourDofOutput.GetStandardWindage(result, ResultsIn.Inches);
-            LeadMrads = (float)FourDofOutput.GetStandardWindage(result, ResultsIn.Inches);
-            LeadInches = (float)FourDofOutput.GetStandardWindage(result, ResultsIn.Inches);
+            LeadMoa = 0;
+            LeadMrads = 0;
+            LeadInches = 0;
         }
 
         public float WindDrift(ResultsIn resultsIn, UnitOfMeasure inputUnits, UnitOfMeasure outputUnits, float distance, bool isStandard, bool isZeroRange)

@@ -187,7 +187,7 @@ namespace Melvalio.Shared.Models
             UnitOfMeasure inputUnits = (UnitOfMeasure)(favorite == null ? Preferences.Get("InputUnits", 0) : favorite.InputUnits);
             var weight = Preferences.Get("Weight", 75f);
             var userbc = Preferences.Get("BallisticCoefficient", 0.5f);
-            var diameter = ObnoliaMath.ConvertMillimetersToInchesIfRequired(Preferences.Get("BoreDiameter", InputNames.BoreDiameterDefault(UnitOfMeasure.UsStandard)), inputUnits);
+            var diameter = ObnoliaMath.ConvertMillimetersToInchesIfRequired(Preferences.Get("BoreDiameter", InputNames.BoreDiameterDefault(inputUnits)), inputUnits);
             var function = Preferences.Get("DragFunction", "G1");
 
             var bullet = new BcBulletHelper().GetBcBullet(function);

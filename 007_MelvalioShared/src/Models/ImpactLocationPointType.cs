@@ -14,6 +14,9 @@ namespace Melvalio.Shared.Models
         [Display(Name = "Hit")]
         Hit,
         [Display(Name = "Average")]
-        Average
+        Average,
+        Marker1 = Point1,
+        Marker2 = Point2,
+        Impact = Hit
     }
 }

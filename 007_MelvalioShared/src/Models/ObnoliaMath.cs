@@ -6,7 +6,7 @@ namespace Melvalio.Shared.Models
 {
     public class ObnoliaMath
     {
-        public static double Clamp(double value, float min, float max, int precision)
+        public static double Clamp(double value, float min, float max, int precision = 0)
         {
             return Math.Round(Math.Min(Math.Max(value, min), max), precision,MidpointRounding.AwayFromZero);
         }

@@ -16,13 +16,14 @@ namespace Melvalio.Shared.Models
             if (existing == null)
             {
                 var outputs = LocalSettings.Get4DOFInputFromStorage();
-                Altitude = outputs.UserInput.Altitude;
+                Altitude = Preferences.Get("Altitude", outputs.UserInput.Altitude);
                 Distance = outputs.UserInput.Distance;
                 Humidity = outputs.UserInput.Humidity;
-                Pressure = outputs.UserInput.AirPressure;
+                Pressure = Preferences.Get("Pressure", outputs.UserInput.AirPressure);
+                Temperature = Preferences.Get("Temperature", outputs.UserInput.AirTemperature);
                 ShootingAngle = outputs.UserInput.ShootingAngle;
                 WindAngle = outputs.UserInput.WindAngle;
-                WindSpeed = outputs.UserInput.WindSpeed;
+                WindSpeed = Preferences.Get("WindSpeed", outputs.UserInput.WindSpeed);
                 OutputUnits = (UnitOfMeasure)(outputs.UserInput.RangeUnitsOption - 1);
             }
             else
@@ -31,6 +32,7 @@ namespace Melvalio.Shared.Models
                 Distance = existing.Distance;
                 Humidity = existing.Humidity;
                 Pressure = existing.Pressure;
+                Temperature = existing.Temperature;
                 ShootingAngle = existing.ShootingAngle;
                 WindAngle = existing.WindAngle;
                 WindSpeed = existing.WindSpeed;

@@ -19,17 +19,17 @@ namespace Melvalio.Shared.Models
             if (existing == null)
             {
                 var outputs = LocalSettings.Get4DOFInputFromStorage();
-                Altitude = outputs.UserInput.Altitude;
+                Altitude = Preferences.Get("Altitude", outputs.UserInput.Altitude);
                 Distance = outputs.UserInput.Distance;
                 EarthLatitude = outputs.UserInput.EarthLatitude;
                 Humidity = outputs.UserInput.Humidity;
-                Pressure = outputs.UserInput.AirPressure;
+                Pressure = Preferences.Get("Pressure", outputs.UserInput.AirPressure);
                 ShootingAngle = outputs.UserInput.ShootingAngle;
                 ShootingAzimuth = outputs.UserInput.ShootingAzimuth;
                 UseEarthBasedEffects = outputs.UserInput.CoriolisOption == 1;
-                Temperature = outputs.UserInput.AirTemperature;
+                Temperature = Preferences.Get("Temperature", outputs.UserInput.AirTemperature);
                 WindAngle = outputs.UserInput.WindAngle;
-                WindSpeed = outputs.UserInput.WindSpeed;
+                WindSpeed = Preferences.Get("WindSpeed", outputs.UserInput.WindSpeed);
                 OutputUnits = (UnitOfMeasure)(outputs.UserInput.RangeUnitsOption - 1);
             }
             else

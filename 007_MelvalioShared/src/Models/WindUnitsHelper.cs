@@ -80,5 +80,8 @@ namespace Melvalio.Shared.Models
         Mps,
         Mrad,
         Moa,
+        MilesPerHour = Mph,
+        MetersPerSecond = Mps,
+        MOA = Moa,
     }
 }

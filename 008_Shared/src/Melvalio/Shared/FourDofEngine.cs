@@ -206,7 +206,7 @@ namespace Melvalio.Shared
 
             MISC.SFINAL = HTE_Inputs.MaximumRange;
 
-            HTE_Error = FourMainFP(HTE_Inputs,
+            FourMainFP(HTE_Inputs,
                                         HTE_ProjInputs,
                                         HTE_Outputs,
                                         DERIV,
@@ -422,7 +422,7 @@ namespace Melvalio.Shared
 
             MISC.SFINAL = HTE_Inputs.MaximumRange;
 
-            HTE_Error = FourMainFP(HTE_Inputs,
+            FourMainFP(HTE_Inputs,
                                         HTE_ProjInputs,
                                         HTE_Outputs,
                                         DERIV,
@@ -895,7 +895,7 @@ namespace Melvalio.Shared
 
                 MISC.SFINAL = SaveZeroTargetDistance;
 
-                HTE_Error = FourMainFP(HTE_Inputs,
+                FourMainFP(HTE_Inputs,
                                             HTE_ProjInputs,
                                             HTE_Outputs,
                                             DERIV,
@@ -1116,7 +1116,7 @@ namespace Melvalio.Shared
 
                 MISC.SFINAL = SaveZeroTargetDistance;
 
-                HTE_Error = FourMainFP(HTE_Inputs,
+                FourMainFP(HTE_Inputs,
                                             HTE_ProjInputs,
                                             HTE_Outputs,
                                             DERIV,
