@@ -7,29 +7,21 @@ using Android.Runtime;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using Melvalio.Android.Activities.Base;
 using Melvalio.Android.Activities.CustomLoad;
 using Melvalio.Android.Activities.ListSelection;
 using Melvalio.Android.Activities.SelectBullet;
 using Melvalio.Shared;
-using Melvalio.Android.Utilities;
-using Melvalio.Android.Adapters.SelectBullet;
 using Melvalio.Shared.Models;
 using System.Collections.Generic;
 using Melvalio.Android.Adapters;
 using Android.Provider;
-using Melvalio.Cross;
 using AndroidApplication = Android.App.Application;
-using Melvalio.Shared.Models.Logging;
 using Android.Graphics;
 using Android;
 using System.Linq;
 using Plugin.Media.Abstractions;
-using Melvalio.Shared.Helpers.PhotoPicker;
 using Melvalio.Shared.Extensions;
-using Melvalio.Android.Services.Permissions;
 using Plugin.CurrentActivity;
-using Melvalio.Android.Services.Media;
 using AndroidX.Core.App;
 using System.IO;
 using Android.Graphics.Drawables;
@@ -87,8 +79,8 @@ namespace Melvalio.Android
         private readonly List<string> resultsIn = new List<string>
         {
             ResultsInHelper.GetDisplayName(ResultsIn.Inches),
-            ResultsInHelper.GetDisplayName(ResultsIn.Moa),
-            ResultsInHelper.GetDisplayName(ResultsIn.Mil)
+            ResultsInHelper.GetDisplayName(ResultsIn.MOA),
+            ResultsInHelper.GetDisplayName(ResultsIn.MRADS)
         };
         public bool unsavedChanges { get; set; }
 
@@ -198,7 +190,7 @@ namespace Melvalio.Android
                             if (!existingFavorite.IsFourDof)
                             {
                                 var inputRange = new Inputs((UnitOfMeasure)existingFavorite.InputUnits, (UnitOfMeasure)existingFavorite.OutputUnits, !existingFavorite.IsFourDof, null);
-                                boreDiameter = (float)boreDiameter.Clamp(inputRange.BoreDiamterMin, inputRange.BoreDiamterMax, 3);
+                                boreDiameter = (float)DoubleExtensions.Clamp(boreDiameter, inputRange.BoreDiamterMin, inputRange.BoreDiamterMax, 3);
                             }
                             existingFavorite.BoreDiameter = boreDiameter;
 

@@ -29,6 +29,7 @@ using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Settings;
 using Plugin.Permissions;
+using Path = System.IO.Path;
 
 namespace Melvalio.Android
 {
@@ -68,6 +69,9 @@ namespace Melvalio.Android
     public static IMobileServiceSyncTable<AmmunitionType> AmmunitionTypes { get; set; }
     public static IMobileServiceSyncTable<Category> Categories { get; set; }
     public static IMobileServiceSyncTable<Cartridge> Cartridges { get; set; }
+    public static Microsoft.Datasync.Client.IOfflineTable<GroupAnalysis> GroupAnalyses { get; set; }
+    public static Microsoft.Datasync.Client.IOfflineTable<GroupAnalysisMarker> GroupAnalysisMarkers { get; set; }
+    public static Microsoft.Datasync.Client.IOfflineTable<GroupAnalysisImage> GroupAnalysisImages { get; set; }
 
     public string AccessToken => CrossSettings.Current.TryGetValueOrDefault("AccessToken", "");
 

@@ -64,9 +64,21 @@ namespace Melvalio.Android
             layout.SetOnTouchListener(this);
         }
 
-        public void SetNewBackgroundResource(int resource)
+        public void SetNewBackgroundResource(int resource = Resource.Drawable.semicircle_inner_plotpoints)
         {
             FindViewById<ImageView>(Resource.Id.imgBackground).SetImageResource(resource);
+        }
+
+        public void SetPointerResource(int resource)
+        {
+            imgPointer.SetImageResource(resource);
+        }
+
+        public void SetAngleWithoutInvokingChange(float angle)
+        {
+            Angle = angle;
+            previousAngle = Angle;
+            rlContainer.Rotation = Angle + OffsetAngle;
         }
 
         public void SetAngle(float angle)

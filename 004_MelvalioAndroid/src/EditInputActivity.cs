@@ -77,9 +77,9 @@ namespace Melvalio.Android
 
         List<string> resultsIn = new List<string>
         {
-            ResultsInHelper.GetDisplayName(ResultsIn.AbsoluteElevation),
-            ResultsInHelper.GetDisplayName(ResultsIn.MeasuredMils),
-            ResultsInHelper.GetDisplayName(ResultsIn.MeasuredMOA)
+            ResultsInHelper.GetDisplayName(ResultsIn.MOA),
+            ResultsInHelper.GetDisplayName(ResultsIn.MRADS),
+            ResultsInHelper.GetDisplayName(ResultsIn.Inches)
         };
 
         List<string> units = new List<string>
@@ -138,7 +138,7 @@ namespace Melvalio.Android
 
             var resultsInParse = ResultsInHelper.FromDisplayName(lblResultsIn.Text);
             var windageSetting = CrossSettings.Current.GetValueOrDefault("ImpactWindage", 0.0f);
-            sliderViews["ImpactWindage"].SetValue((float)Math.Round(ResultsInConversion.From(ResultsIn.AbsoluteElevation, windageSetting,
+            sliderViews["ImpactWindage"].SetValue((float)Math.Round(ResultsInConversion.From(ResultsIn.MOA, windageSetting,
                 _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric, 100).As(resultsInParse, 100,
                 _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric), 2, MidpointRounding.AwayFromZero));
 
@@ -352,7 +352,7 @@ namespace Melvalio.Android
                 if (!IsStandard && favorite == null)
                 {
                     var windageOffset = ResultsInConversion.From(ResultsInHelper.FromDisplayName(lblResultsIn.Text), sliderViews["ImpactWindage"].GetValue(),
-                        _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric, 100).As(ResultsIn.AbsoluteElevation, 100,
+                        _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric, 100).As(ResultsIn.MOA, 100,
                         _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric);
 
                     CrossSettings.Current.AddOrUpdateValue("ImpactWindage", windageOffset);
@@ -400,7 +400,7 @@ namespace Melvalio.Android
 
         void SetupInputs()
         {
-            var inputs = new Inputs(_inputUnits, _outputUnits, IsStandard, (ResultsIn)CrossSettings.Current.TryGetValueOrDefault("ResultsIn", (int)ResultsIn.AbsoluteElevation));
+            var inputs = new Inputs(_inputUnits, _outputUnits, IsStandard, (ResultsIn)CrossSettings.Current.TryGetValueOrDefault("ResultsIn", (int)ResultsIn.MOA));
             var itemsForHud = InputHelper.GetInputsForHud(inputs);
             foreach (var input in itemsForHud)
             {
@@ -536,12 +536,12 @@ namespace Melvalio.Android
 
         void AddResultsInClickEvent()
         {
-            lblResultsIn.Text = ResultsInHelper.GetDisplayName((ResultsIn)CrossSettings.Current.TryGetValueOrDefault("ResultsIn", (int)ResultsIn.AbsoluteElevation));
+            lblResultsIn.Text = ResultsInHelper.GetDisplayName((ResultsIn)CrossSettings.Current.TryGetValueOrDefault("ResultsIn", (int)ResultsIn.MOA));
 
             rlResultsIn.Click += (object sender, EventArgs args) =>
             {
                 var intent = new Intent(this, typeof(ListSelectionActivity));
-                intent.PutExtra("Option", ResultsInHelper.GetDisplayName((ResultsIn)CrossSettings.Current.TryGetValueOrDefault("ResultsIn", (int)ResultsIn.AbsoluteElevation)));
+                intent.PutExtra("Option", ResultsInHelper.GetDisplayName((ResultsIn)CrossSettings.Current.TryGetValueOrDefault("ResultsIn", (int)ResultsIn.MOA)));
                 intent.PutExtra("Options", resultsIn.ToArray());
                 StartActivityForResult(intent, (int)RequestCode.ResultsIn);
             };
@@ -806,7 +806,7 @@ namespace Melvalio.Android
                     var windageOffsetParse = data.GetFloatExtra("ImpactWindage", 0);
                     var resultsInParse = ResultsInHelper.FromDisplayName(lblResultsIn.Text);
 
-                    sliderViews["ImpactWindage"].SetValue((float)Math.Round(ResultsInConversion.From(ResultsIn.AbsoluteElevation, windageOffsetParse,
+                    sliderViews["ImpactWindage"].SetValue((float)Math.Round(ResultsInConversion.From(ResultsIn.MOA, windageOffsetParse,
                         _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric, 100).As(resultsInParse, 100,
                         _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric), 2, MidpointRounding.AwayFromZero));
 
@@ -825,7 +825,7 @@ namespace Melvalio.Android
 
                     var resultsInParse = ResultsInHelper.FromDisplayName(lblResultsIn.Text);
                     var windageSetting = CrossSettings.Current.GetValueOrDefault("ImpactWindage", 0.0f);
-                    sliderViews["ImpactWindage"].SetValue((float)Math.Round(ResultsInConversion.From(ResultsIn.AbsoluteElevation, windageSetting,
+                    sliderViews["ImpactWindage"].SetValue((float)Math.Round(ResultsInConversion.From(ResultsIn.MOA, windageSetting,
                         _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric, 100).As(resultsInParse, 100,
                         _inputUnits == UnitOfMeasure.Metric, _outputUnits == UnitOfMeasure.Metric), 2, MidpointRounding.AwayFromZero));
 

@@ -253,7 +253,7 @@ namespace Melvalio.Android
 			sliderViews["SightHeight"].SetValue(SightHeight);
 			sliderViews["BarrelTwist"].SetValue(BarrelTwist);
 			sliderViews["ImpactWindage"].SetValue(
-				Melvalio.Shared.UnitConversion.ResultsInConversion.From(ResultsIn.Minutes, WindageOffset, units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric, sliderViews["ZeroRange"].GetValue())
+				Melvalio.Shared.UnitConversion.ResultsInConversion.From(ResultsIn.MOA, WindageOffset, units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric, sliderViews["ZeroRange"].GetValue())
 							   .As(ResultsIn, sliderViews["ZeroRange"].GetValue(), units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric));
 
 			foreach (var sliderView in sliderViews)
@@ -399,7 +399,7 @@ namespace Melvalio.Android
 					units == UnitOfMeasure.Metric,
 					outputUnits == UnitOfMeasure.Metric,
 					sliderViews["ZeroRange"].GetValue()
-				).As(ResultsIn.Minutes, sliderViews["ZeroRange"].GetValue(), units == UnitOfMeasure.Metric,
+				).As(ResultsIn.MOA, sliderViews["ZeroRange"].GetValue(), units == UnitOfMeasure.Metric,
 					outputUnits == UnitOfMeasure.Metric);
 				returnIntent.PutExtra("ImpactWindage", impactWindage);
 			}
@@ -448,7 +448,7 @@ namespace Melvalio.Android
 					sliderViews["SightHeight"].SetValue(data.GetFloatExtra("SightHeight", 0));
 					sliderViews["BarrelTwist"].SetValue(data.GetFloatExtra("BarrelTwist", 0));
 					WindageOffset = data.GetFloatExtra("ImpactWindage", 0);
-					lblWindageOffset.Text = $"{-Melvalio.Shared.UnitConversion.ResultsInConversion.From(ResultsIn.Minutes, WindageOffset, units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric, 100.0f).As(ResultsIn, 100, units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric):0.##} {ResultsIn.GetDisplayName()}";
+					lblWindageOffset.Text = $"{-Melvalio.Shared.UnitConversion.ResultsInConversion.From(ResultsIn.MOA, WindageOffset, units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric, 100.0f).As(ResultsIn, 100, units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric):0.##} {ResultsIn.GetDisplayName()}";
 
 					Distance = data.GetFloatExtra("Distance", 0);
 					Altitude = data.GetFloatExtra("Altitude", 0);

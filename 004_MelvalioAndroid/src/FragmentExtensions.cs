@@ -11,7 +11,7 @@ namespace Melvalio.Android
 		{
 			var type = fragment.GetType();
 
-			var viewControls = type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy).Where(m => m.PropertyType.IsSubclassOf(typeof(View))).ToList();
+			var viewControls = type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.FlattenHierarchy).Where(m => m.PropertyType.IsSubclassOf(typeof(View))).ToList();
 
 			foreach (var item in viewControls)
 			{

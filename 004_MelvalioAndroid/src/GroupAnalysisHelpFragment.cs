@@ -46,7 +46,7 @@ namespace Melvalio.Android
                 llContent.Animate().TranslationYBy(llContent.Height).SetDuration(200)
                     .WithEndAction(new Java.Lang.Runnable(() =>
                     {
-                        Activity.SupportFragmentManager.BeginTransaction().Remove(this).Commit();
+                        Activity.FragmentManager.BeginTransaction().Remove(this).Commit();
                     }));
             };
 

@@ -15,7 +15,7 @@ namespace Melvalio.Android
     {
         private RecyclerView lvDial;
         private TextView lblTitle;
-        private TextView lblUnits;
+        public TextView lblUnits;
         GenericRecylerViewAdapter<float> adapter;
         LayoutInflater inflator;
         int numberOfItems = 0;
@@ -28,6 +28,7 @@ namespace Melvalio.Android
         public Func<float, string> CustomDisplayText;
         public bool IsOclock = false;
         public bool IsDisabled = false;
+        public bool IsTargetSpeed = false;
         public Action RightLabelClicked = null;
 
         public HorizontalDialView(Context context) : base(context)

@@ -12,10 +12,7 @@ using System.Xml.Serialization;
 using Newtonsoft.Json.Linq;
 using System;
 using Microsoft.Maui.Storage;
-using Melvalio.Android.ToastNotification;
-using Melvalio.Android.ToastNotification.Model;
 using Plugin.CurrentActivity;
-using Melvalio.Shared.Model;
 using AndroidApp = global::Android.App.Application;
 
 namespace Melvalio.Android

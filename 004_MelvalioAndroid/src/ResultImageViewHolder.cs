@@ -1,6 +1,5 @@
 using System;
 using AndroidX.RecyclerView.Widget;
-using TrajectoryEngine;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
@@ -13,7 +12,6 @@ using Melvalio.Shared;
 using SixLabors.ImageSharp.Processing;
 using FFImageLoading.Drawables;
 using Android.Provider;
-using TrajectoryEngine.Models;
 using Melvalio.Shared.Models;
 
 namespace Melvalio.Android

@@ -8,7 +8,7 @@ using Android.Graphics;
 
 namespace Melvalio.Android
 {
-	public class SetupDeviceListAdapter<T> : BaseAdapter<T>
+	public class CustomListAdapter<T> : BaseAdapter<T>
 	{
 		public Func<T, int, View, ViewGroup, View> GetViewCallback;
 		public Func<T, int, View, ViewGroup, View> GetDropDownViewCallback;
@@ -23,7 +23,7 @@ namespace Melvalio.Android
 
 		public List<double> Times = new List<double>(); 
 
-		public SetupDeviceListAdapter (List<T> stuff, Func<T, int, View, ViewGroup, View> getViewCallback = null, Func<T,int,int> getViewType = null, Func<T, int, View, ViewGroup, View> getDropDownViewCallback = null)
+		public CustomListAdapter (List<T> stuff, Func<T, int, View, ViewGroup, View> getViewCallback = null, Func<T,int,int> getViewType = null, Func<T, int, View, ViewGroup, View> getDropDownViewCallback = null)
 		{
 			items = stuff;
 			allItems = stuff;

@@ -4,10 +4,8 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Melvalio.Shared.Logic;
 using Android.Media;
 using Java.Lang;
-using Melvalio.Poco.Requests.Enums;
 
 namespace Melvalio.Android
 {

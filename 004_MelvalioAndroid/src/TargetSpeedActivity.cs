@@ -11,7 +11,6 @@ using Android.Widget;
 using Melvalio.Android.Helpers;
 using Melvalio.Shared;
 using Melvalio.Shared.Helpers;
-using Melvalio.Shared.Logic;
 using Melvalio.Shared.Models;
 using Melvalio.Shared.UnitConversion;
 using Microsoft.Maui.Storage;
@@ -297,16 +296,16 @@ namespace Melvalio.Android
 
                     switch (targetDirectionSpeedUnit)
                     {
-                        case TargetDirectionSpeedUnit.MOA:
+                        case TargetDirectionSpeedUnit.Moa:
                             resultsIn = ResultsIn.MOA;
                             break;
-                        case TargetDirectionSpeedUnit.Mils:
-                            resultsIn = ResultsIn.Mils;
+                        case TargetDirectionSpeedUnit.Mrad:
+                            resultsIn = ResultsIn.MRADS;
                             break;
-                        case TargetDirectionSpeedUnit.Inches:
+                        case TargetDirectionSpeedUnit.Feet:
                             resultsIn = ResultsIn.Inches;
                             break;
-                        case TargetDirectionSpeedUnit.CM:
+                        case TargetDirectionSpeedUnit.Meters:
                             resultsIn = ResultsIn.Inches;
                             break;
                     }

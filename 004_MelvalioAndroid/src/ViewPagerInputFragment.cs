@@ -15,8 +15,6 @@ using Android.App;
 using Melvalio.Android.Fragments;
 using Android.Content.PM;
 using FFImageLoading;
-using TrajectoryEngine;
-using TrajectoryEngine.Models;
 using Microsoft.AppCenter.Analytics;
 using Plugin.Geolocator;
 using Plugin.InAppBilling;
@@ -24,15 +22,12 @@ using Plugin.BLE.Abstractions.Contracts;
 using DeviceMotion.Plugin.Abstractions;
 using DeviceMotion.Plugin;
 using Android.Hardware;
-using ImageCropper;
 using Android.Graphics;
 using Android.Animation;
 using AndroidX.Legacy.App;
 using AndroidX.RecyclerView.Widget;
-using TrajectoryEngine.Extensions;
 using Android.Net;
 using AndroidX.SwipeRefreshLayout.Widget;
-using Melvalio.Shared.Enums;
 
 namespace Melvalio.Android
 {

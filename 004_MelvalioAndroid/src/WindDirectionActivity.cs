@@ -45,7 +45,7 @@ namespace Melvalio.Android
             };
 
             var unitSetting = (DialAngleUnit) CrossSettings.Current.TryGetValueOrDefault("DialAngleUnits", 0);
-            if (unitSetting == DialAngleUnit.Hour)
+            if (unitSetting == DialAngleUnit.HoursMinutes)
             {
                 lblUnitsTop.Text = "12:00";
                 lblUnitsRight.Text = "3:00";
@@ -61,7 +61,7 @@ namespace Melvalio.Android
 
             cdDirection.AngleChanged += (sender, e) =>
             {
-                if (unitSetting == DialAngleUnit.Degree)
+                if (unitSetting == DialAngleUnit.Degrees)
                 {
                     lblAngle.Text = e.ToString("##0") + "°";
                 }
@@ -76,7 +76,7 @@ namespace Melvalio.Android
         public float Round (float value)
         {
             var unitSetting = (DialAngleUnit)CrossSettings.Current.TryGetValueOrDefault("DialAngleUnits", 0);
-            if (unitSetting == DialAngleUnit.Degree)
+            if (unitSetting == DialAngleUnit.Degrees)
             {
                 return ((float)Math.Round(value * 2)) / 2f;
             }

@@ -7,7 +7,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Melvalio.Droid;
 using Melvalio.Shared;
 using Melvalio.Shared.Models;
 using Plugin.Settings;
@@ -95,7 +94,7 @@ namespace Melvalio.Android.CustomViews
             };
             _view.FindViewById<LinearLayout>(Resource.Id.ll_MRAD).Click += (sender, e) =>
             {
-                _resultsIn = ResultsIn.MRAD;
+                _resultsIn = ResultsIn.MRADS;
                 SetSelected(sender as LinearLayout);
             };
             _view.FindViewById<LinearLayout>(Resource.Id.ll_Inches).Click += (sender, e) =>
@@ -115,13 +114,13 @@ namespace Melvalio.Android.CustomViews
             _view.FindViewById<Switch>(Resource.Id.sw_Units).Checked = _outputUnits == UnitOfMeasure.Metric;
             _view.FindViewById<TextView>(Resource.Id.txtHeader).Text = _isWindage ? "Windage Results In" : "Come Up Results In";
             _view.FindViewById<TextView>(Resource.Id.txtMoa).Text = (!_isWindage ? _calculationResult?.ComeUpMoa : _calculationResult.WindDrift(ResultsIn.MOA, _inputUnits, _outputUnits, _distance, _isStandard, useZero))?.ToString("0.00") ?? "0.00";
-            _view.FindViewById<TextView>(Resource.Id.txtMrad).Text = (!_isWindage ? _calculationResult?.ComeUpMrads : _calculationResult.WindDrift(ResultsIn.MRAD, _inputUnits, _outputUnits, _distance, _isStandard, useZero))?.ToString("0.00") ?? "0.00";
+            _view.FindViewById<TextView>(Resource.Id.txtMrad).Text = (!_isWindage ? _calculationResult?.ComeUpMrads : _calculationResult.WindDrift(ResultsIn.MRADS, _inputUnits, _outputUnits, _distance, _isStandard, useZero))?.ToString("0.00") ?? "0.00";
             _view.FindViewById<TextView>(Resource.Id.txtInches).Text = (!_isWindage ? _calculationResult?.ComeUpInches : _calculationResult.WindDrift(ResultsIn.Inches, _inputUnits, _outputUnits, _distance, _isStandard, useZero))?.ToString("0.00") ?? "0.00";
 
             var selectedView =
                     _resultsIn == ResultsIn.MOA ?
                         _view.FindViewById<LinearLayout>(Resource.Id.ll_MOA) :
-                        _resultsIn == ResultsIn.MRAD ?
+                        _resultsIn == ResultsIn.MRADS ?
                         _view.FindViewById<LinearLayout>(Resource.Id.ll_MRAD) :
                         _view.FindViewById<LinearLayout>(Resource.Id.ll_Inches);
             SetSelected(selectedView);

@@ -278,7 +278,7 @@ namespace Melvalio.Android.Fragments
 		{
 			if (CrossConnectivity.Current.IsConnected)
 			{
-				(this.Activity as Shared.TaskExtensions.IActivityProgresDialog).ShowProgressDialog();
+				(this.Activity as TaskExtensions.IActivityProgresDialog).ShowProgressDialog();
 
 				var task = new Melvalio.SDK.Services.UserService().UpdateAsync(new Poco.Models.Users.UserViewModel
 				{
@@ -293,7 +293,7 @@ namespace Melvalio.Android.Fragments
 				task.HandleError<Poco.Models.Users.UserViewModel>(this.Activity as BaseActivity, true);
 				task.OnSucess<Poco.Models.Users.UserViewModel>(this.Activity as BaseActivity, (response) =>
 				{
-					(this.Activity as Shared.TaskExtensions.IActivityProgresDialog).HideProgressDialog();
+					(this.Activity as TaskExtensions.IActivityProgresDialog).HideProgressDialog();
 
 					//Update
 					user.ShouldReceiveMarketingUpdates = shouldReceiveUpates;

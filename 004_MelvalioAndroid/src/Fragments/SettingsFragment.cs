@@ -35,19 +35,19 @@ namespace Melvalio.Android.Fragments
         {
             resultsIn = new List<string>
             {
-                ResultsInHelper.GetDisplayName(ResultsIn.Imperial),
-                ResultsInHelper.GetDisplayName(ResultsIn.Metric),
-                ResultsInHelper.GetDisplayName(ResultsIn.Both)
+                ResultsInHelper.GetDisplayName(ResultsIn.MOA),
+                ResultsInHelper.GetDisplayName(ResultsIn.MRADS),
+                ResultsInHelper.GetDisplayName(ResultsIn.Inches)
             };
 
             dialUnits = new List<string>
             {
-                DialAngleUnitHelper.GetDisplayName(DialAngleUnit.MOA),
-                DialAngleUnitHelper.GetDisplayName(DialAngleUnit.MIL)
+                DialAngleUnitHelper.GetDisplayName(DialAngleUnit.Degrees),
+                DialAngleUnitHelper.GetDisplayName(DialAngleUnit.HoursMinutes)
             };
             windUnits = new List<string>
             {
-                WindUnitsHelper.GetDisplayName(WindUnits.MilesPerHour),
+                WindUnitsHelper.GetDisplayName(WindUnits.MetersPerSecond),
                 WindUnitsHelper.GetDisplayName(WindUnits.KilometersPerHour)
             };
         }

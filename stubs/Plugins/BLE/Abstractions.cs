@@ -7,7 +7,6 @@ using Plugin.BLE.Abstractions.EventArgs;
 
 namespace Plugin.BLE.Abstractions
 {
-    public enum BluetoothState { Unknown, Unavailable, Unauthorized, TurningOn, On, TurningOff, Off }
     public enum ScanMode { Passive, LowPower, Balanced, LowLatency }
     public enum ScanMatchMode { AGRESSIVE, STICKY }
     public enum DeviceState { Disconnected, Connecting, Connected, Limited }
@@ -52,6 +51,8 @@ namespace Plugin.BLE.Abstractions.Exceptions
 
 namespace Plugin.BLE.Abstractions.Contracts
 {
+    public enum BluetoothState { Unknown, Unavailable, Unauthorized, TurningOn, On, TurningOff, Off }
+
     public interface IDevice : IDisposable
     {
         Guid Id { get; }

@@ -46,6 +46,8 @@ namespace Plugin.Media
 
         public bool IsCameraAvailable => true;
 
+        public bool IsTakePhotoSupported => true;
+
         public Task<bool> Initialize() => Task.FromResult(true);
 
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Task.FromResult(Take());

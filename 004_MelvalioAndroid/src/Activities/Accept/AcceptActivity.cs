@@ -6,7 +6,6 @@ using Android.Widget;
 using System;
 using Android.Graphics;
 using Melvalio.Android.Activities.Register;
-using Melvalio.Dependencies;
 using Microsoft.WindowsAzure.MobileServices;
 using Plugin.Connectivity;
 

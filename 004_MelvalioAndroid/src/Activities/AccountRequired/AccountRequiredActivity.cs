@@ -6,8 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Melvalio.Android.ViewHolders;
-using Melvalio.Android.Activities.AxialFormFactorSelection;
 using Melvalio.Android.Activities.Accept;
 
 namespace Melvalio.Android.Activities.AccountRequired

@@ -7,7 +7,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Melvalio.Dependencies;
 using Melvalio.Android.ViewHolders;
 using Melvalio.Shared.Models;
 using System.Threading.Tasks;

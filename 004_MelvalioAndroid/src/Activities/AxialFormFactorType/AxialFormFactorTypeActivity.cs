@@ -8,7 +8,6 @@ using Android.Widget;
 using Melvalio.Android.Activities.AxialFormFactorSelection;
 using Melvalio.Android.Activities.CalculateAxialFormFactor;
 using Melvalio.Shared;
-using OperationProjectBreakingBad.Android;
 
 namespace Melvalio.Android.Activities.AxialFormFactorType
 {

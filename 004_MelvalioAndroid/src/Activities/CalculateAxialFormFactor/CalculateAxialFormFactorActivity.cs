@@ -58,9 +58,9 @@ namespace Melvalio.Android.Activities.CalculateAxialFormFactor
         {
             this.resultsIn = new List<string>
             {
-                ResultsInHelper.GetDisplayName(ResultsIn.Moa),
-                ResultsInHelper.GetDisplayName(ResultsIn.Mils),
-                ResultsInHelper.GetDisplayName(ResultsIn.RifleClicks),
+                ResultsInHelper.GetDisplayName(ResultsIn.MOA),
+                ResultsInHelper.GetDisplayName(ResultsIn.MRADS),
+                ResultsInHelper.GetDisplayName(ResultsIn.Inches),
             };
         }
 

@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using Melvalio.Shared.Helpers;
 using Newtonsoft.Json;
-using OperationProjectBreakingBad.Android;
 
 namespace Melvalio.Android.Activities.EnumSelection
 {

@@ -308,7 +308,7 @@ namespace Melvalio.Android.Activities.ImpactLocation
                     }
                     else
                     {
-                        var favorite = await Favorites.GetItemAsync(group.FavoriteId);
+                        var favorite = await Favorites.LookupAsync(group.FavoriteId);
                         if (favorite == null) rlFavorite.Visibility = ViewStates.Gone;
                         else
                         {
@@ -388,7 +388,7 @@ namespace Melvalio.Android.Activities.ImpactLocation
             {
                 RunOnUiThread(async () =>
                 {
-                    var favorite = await Favorites.GetItemAsync(FavoriteId);
+                    var favorite = await Favorites.LookupAsync(FavoriteId);
                     lblFavoriteName.Text = favorite.Title;
                     imgDiameterEditIcon.Visibility = ViewStates.Gone;
                 });
@@ -446,7 +446,7 @@ namespace Melvalio.Android.Activities.ImpactLocation
 
             var units = distanceUnit == LengthUnit.Meter;
             var resultsIn = (ResultsIn)(Preferences.Get("ResultsIn", (int)ResultsIn.MOA));
-            if (resultsIn == ResultsIn.INCH)
+            if (resultsIn == ResultsIn.Inches)
             {
                 lblGroup.Text = $"Group: {groupSize:n2} {groupUnitName}";
             }
@@ -547,7 +547,7 @@ namespace Melvalio.Android.Activities.ImpactLocation
                     Favorite favorite = null;
                     if (!string.IsNullOrEmpty(FavoriteId))
                     {
-                        favorite = await Favorites.GetItemAsync(FavoriteId);
+                        favorite = await Favorites.LookupAsync(FavoriteId);
                     }
 
                     llOverlay.Visibility = ViewStates.Gone;
@@ -1136,7 +1136,7 @@ namespace Melvalio.Android.Activities.ImpactLocation
                 GroupAnalysisHelpFragment fragment = new GroupAnalysisHelpFragment();
                 fragment.Arguments = new Bundle();
 
-                SupportFragmentManager
+                FragmentManager
                     .BeginTransaction()
                     .Add(Resource.Id.flContent, fragment, "Help")
                     .Commit();
@@ -1884,7 +1884,7 @@ namespace Melvalio.Android.Activities.ImpactLocation
 
                 if (!string.IsNullOrEmpty(FavoriteId))
                 {
-                    var favorite = await Favorites.GetItemAsync(FavoriteId);
+                    var favorite = await Favorites.LookupAsync(FavoriteId);
                     lblFavoriteName.Text = favorite.Title;
                     diameterUnit = favorite.InputUnits == (int)Melvalio.Shared.UnitOfMeasure.Millimeter ? LengthUnit.Millimeter : LengthUnit.Inch;
                     boreDiameter = (float)favorite.BoreDiameter;

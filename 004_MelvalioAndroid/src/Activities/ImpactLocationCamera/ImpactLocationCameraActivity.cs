@@ -10,9 +10,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Melvalio.Android.Extensions.Extensions;
-using Melvalio.Android.Extensions.Shared;
-using Melvalio.Android.Models;
 using Camera = Android.Hardware.Camera;
 
 namespace Melvalio.Android.Activities.ImpactLocationCamera

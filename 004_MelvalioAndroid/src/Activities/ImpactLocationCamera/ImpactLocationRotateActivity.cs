@@ -5,7 +5,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Melvalio.Android.Extensions.Extensions;
 using Melvalio.Shared;
 using Melvalio.Shared.Models;
 using System;

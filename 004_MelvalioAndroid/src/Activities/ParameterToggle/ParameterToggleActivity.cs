@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
 using Plugin.BLE;
-using OperationProjectBreakingBad.Android;
 using Plugin.Settings;
 using Melvalio.Shared;
 using Melvalio.Shared.Models;
@@ -152,9 +151,9 @@ namespace Melvalio.Android.Activities.ParameterToggle
 
             if (item.ValueKey == "WindDirection")
             {
-                DialAngleUnit dialAngleUnit = (DialAngleUnit)CrossSettings.Current.GetValueOrDefault("DialAngleUnits", (int)DialAngleUnit.degrees);
+                DialAngleUnit dialAngleUnit = (DialAngleUnit)CrossSettings.Current.GetValueOrDefault("DialAngleUnits", (int)DialAngleUnit.Degrees);
 
-                if (dialAngleUnit == DialAngleUnit.hoursMinutes)
+                if (dialAngleUnit == DialAngleUnit.HoursMinutes)
                 {
                     string melvalioHours = DialAngleUnitHelper.FromDegreesToHoursMinute(ObnoliaMath.HoursMinutesRound(CrossSettings.Current.GetValueOrDefault("WindDirection", 90f)));
                     view.FindViewById<TextView>(Resource.Id.lblParameterValue).Text = melvalioHours;

@@ -6,7 +6,6 @@ using Android.Runtime;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using Android.Widget;
-using Melvalio.Dependencies;
 using AndroidSwipeLayout;
 using Melvalio.Android.ViewHolders;
 using Melvalio.Shared;

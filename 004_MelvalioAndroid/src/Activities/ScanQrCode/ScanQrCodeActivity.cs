@@ -10,7 +10,6 @@ using AndroidX.Camera.Lifecycle;
 using AndroidX.Camera.View;
 using AndroidX.Core.Content;
 using Google.Common.Util.Concurrent;
-using Melvalio.Android.QuickActions.FirearmAndAmmunition.Firearms;
 using Java.Util.Concurrent;
 using System;
 using System.Linq;

@@ -182,7 +182,7 @@ namespace Melvalio.Android.Activities.TargetDetails
                 new AlertDialog.Builder(this).SetTitle("Confirm").SetMessage("Apply this firing azimuth to all targets on this range card?")
                     .SetPositiveButton("Set All", (s, e2) =>
                     {
-                        _rangeCard.SetFiringAzimuthAll(_model.AzimuthOfFire);
+                        _rangeCard.SetFiringAzimuthAll(_model.AzimuthOfFire, (_model.WindDirection + _model.AzimuthOfFire) % 360);
                     })
                     .SetNegativeButton("Cancel", (s, e2) => { return; }).Show();
             };

@@ -360,7 +360,7 @@ namespace Melvalio.Android.Activities.ZeroAngle
 					intent.PutExtra("Temperature", sliderViews["Temperature"].GetValue());
 					intent.PutExtra("Humidity", sliderViews["Humidity"].GetValue());
                     intent.PutExtra("ImpactHeight", sliderViews["ImpactHeight"].GetValue());
-                    var impactWindageWithResultsIn = ResultsInConversion.From(ResultsIn.ImpactSpeed, result.Windage, units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric, sliderViews["MaxRange"].GetValue()).As(ResultsIn.Windage, sliderViews["MaxRange"].GetValue(), units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric); //we get back an impact speed value for impact windage so we have to convert back to windage
+                    var impactWindageWithResultsIn = ResultsInConversion.From(ResultsIn.Inches, result.Windage, units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric, sliderViews["MaxRange"].GetValue()).As(ResultsIn.MOA, sliderViews["MaxRange"].GetValue(), units == UnitOfMeasure.Metric, outputUnits == UnitOfMeasure.Metric); //we get back an impact speed value for impact windage so we have to convert back to windage
                     intent.PutExtra("ImpactWindage", impactWindageWithResultsIn);
 					SetResult(Result.Ok, intent);
 					SaveInputs();

@@ -16,6 +16,7 @@ namespace Android.App
         public string Theme { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
+        public bool HardwareAccelerated { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }

@@ -10,6 +10,8 @@ namespace Android.App
         public Dialog(Context context) { Context = context; }
 
         public Context Context { get; }
+        Window window;
+        public virtual Window Window => window ??= new Window(Context);
         public bool IsShowing { get; private set; }
         public bool Cancelable { get; private set; } = true;
         protected View ContentView { get; set; }

@@ -27,6 +27,12 @@ namespace Android.App
         /// <summary>Folder holding the app's resources (layout/*.xml); by default Resources/ beside the running program.</summary>
         public static string ResourceDirectory { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        /// <summary>The device's external storage: photos and pictures the app saves go under it.</summary>
+        public static string StorageDirectory { get; set; } = Path.Combine(Path.GetTempPath(), "melvalio-standin-storage");
+
+        /// <summary>The image file the camera sees (a caller provides it): camera previews and scanners get this frame.</summary>
+        public static string CameraImage { get; set; }
+
         /// <summary>Activities on the back stack, bottom to top.</summary>
         public static IReadOnlyList<Activity> Activities => stack.ToList();
 

@@ -21,6 +21,17 @@ namespace Android.Graphics
         public byte A { get; }
 
         public static Color White => new Color(255, 255, 255);
+        public static Color Black => new Color(0, 0, 0);
+        public static Color Transparent => new Color(0, 0, 0, 0);
+        public static Color Red => new Color(255, 0, 0);
+        public static Color Green => new Color(0, 128, 0);
+        public static Color Blue => new Color(0, 0, 255);
+        public static Color Yellow => new Color(255, 255, 0);
+        public static Color Orange => new Color(255, 165, 0);
+        public static Color Purple => new Color(128, 0, 128);
+        public static Color Pink => new Color(255, 192, 203);
+
+        public static Color Rgb(int red, int green, int blue) => new Color(red, green, blue);
 
         public int ToArgb() => A << 24 | R << 16 | G << 8 | B;
 

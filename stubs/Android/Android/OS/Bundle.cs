@@ -13,6 +13,10 @@ namespace Android.OS
 
         public string GetString(string key) => Get<string>(key, null);
 
+        public ICollection<string> KeySet() => values.Keys;
+
+        public bool ContainsKey(string key) => values.ContainsKey(key);
+
         internal void Put(string key, object value) => values[key] = value;
 
         internal T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out var value) && value is T typed ? typed : defaultValue;

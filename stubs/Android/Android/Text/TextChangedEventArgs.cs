@@ -1,4 +1,4 @@
-// Stand-in for Android.Text.TextChangedEventArgs: the new text of a TextView and the changed span.
+// Stand-in for Android.Text.TextChangedEventArgs (the new text of a TextView and the changed span) and AfterTextChangedEventArgs.
 using System;
 using System.Collections.Generic;
 
@@ -19,4 +19,6 @@ namespace Android.Text
         public int BeforeCount { get; }
         public int AfterCount { get; }
     }
+
+    public class AfterTextChangedEventArgs : EventArgs { }
 }

@@ -28,11 +28,16 @@ namespace Android.Views
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
 
+        public static LayoutInflater FromContext(Context context) => From(context);
+
         public virtual View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
         public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
-            var file = Path.Combine(StandIn.ResourceDirectory, "layout", StandIn.ResourceName("Layout", resource) + ".xml");
+            // Android keeps resource file names in lower case, so the name matches whatever case the file has.
+            var name = StandIn.ResourceName("Layout", resource) + ".xml";
+            var file = Directory.EnumerateFiles(Path.Combine(StandIn.ResourceDirectory, "layout"))
+                .First(m => string.Equals(Path.GetFileName(m), name, StringComparison.OrdinalIgnoreCase));
             var view = Create(XElement.Load(file));
             if (root == null || !attachToRoot)
                 return view;

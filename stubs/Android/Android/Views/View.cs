@@ -11,7 +11,7 @@ using Android.Util;
 
 namespace Android.Views
 {
-    public class View : Java.Lang.Object
+    public partial class View : Java.Lang.Object
     {
         public View(Context context) { Context = context; }
 
@@ -36,7 +36,30 @@ namespace Android.Views
         /// <summary>Whether this view and all its ancestors are visible.</summary>
         public bool IsShown => Visibility == ViewStates.Visible && (!(Parent is View parent) || parent.IsShown);
 
+        public virtual float Rotation { get; set; }
+        public virtual float ScaleX { get; set; } = 1f;
+        public virtual Java.Lang.Object Tag { get; set; }
+        public virtual ColorStateList BackgroundTintList { get; set; }
+        public virtual bool NestedScrollingEnabled { get; set; }
+        public bool Focusable { get; set; } = true;
+        public bool IsFocused { get; private set; }
+        public virtual OS.IBinder WindowToken => OS.Binder.WindowToken;
+        public int Left { get; private set; }
+        public int Top => (int)TranslationY;
+        public int Right => Left + Width;
+        public int Bottom => Top + Height;
+        public int PaddingLeft { get; private set; }
+        public int PaddingTop { get; private set; }
+        public int PaddingRight { get; private set; }
+        public int PaddingBottom { get; private set; }
+
         public event EventHandler Click;
+        public event EventHandler<LongClickEventArgs> LongClick;
+        public event EventHandler<TouchEventArgs> Touch;
+        public event EventHandler<FocusChangeEventArgs> FocusChange;
+        public event EventHandler<LayoutChangeEventArgs> LayoutChange;
+
+        IOnTouchListener touchListener;
 
         // No layout pass runs: a fixed size is itself, match_parent takes the parent's (the window's: the display), wrap_content 0.
         int Size(int? size, Func<View, int> parentSize, int display) => size >= 0 ? size.Value
@@ -56,11 +79,76 @@ namespace Android.Views
 
         public virtual void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
 
+        public virtual float GetX() => Left;
+
+        public virtual void SetX(float x) => Left = (int)x;
+
         public virtual float GetY() => TranslationY;
 
         public virtual void SetY(float y) => TranslationY = y;
 
         public virtual ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
+
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(_ => StandIn.Post(action));
+            return true;
+        }
+
+        public bool PerformLongClick()
+        {
+            var args = new LongClickEventArgs(true);
+            LongClick?.Invoke(this, args);
+            return LongClick != null && args.Handled;
+        }
+
+        /// <summary>A touch reaches the view: its touch listener, then Touch handlers, then OnTouchEvent.</summary>
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (touchListener != null && touchListener.OnTouch(this, e))
+                return true;
+            if (Touch != null)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled)
+                    return true;
+            }
+            return OnTouchEvent(e);
+        }
+
+        public virtual bool OnTouchEvent(MotionEvent e) => false;
+
+        public virtual void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
+
+        public bool RequestFocus()
+        {
+            if (!Focusable || IsFocused)
+                return IsFocused;
+            IsFocused = true;
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+            return true;
+        }
+
+        public virtual void SetPadding(int left, int top, int right, int bottom)
+        {
+            PaddingLeft = left;
+            PaddingTop = top;
+            PaddingRight = right;
+            PaddingBottom = bottom;
+        }
+
+        public virtual void SetBackgroundResource(int resid) => Background = Resources.GetDrawable(resid);
+
+        public virtual void Draw(Canvas canvas) { }
+
+        public virtual void BringToFront() { }
+
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
+
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
+
+        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { }
 
         public bool Post(Action action)
         {
@@ -69,5 +157,44 @@ namespace Android.Views
         }
     }
 
-    public interface IViewParent { }
+    public partial class View
+    {
+        public interface IOnTouchListener
+        {
+            bool OnTouch(View v, MotionEvent e);
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+            public MotionEvent Event { get; }
+        }
+
+        public class LongClickEventArgs : EventArgs
+        {
+            public LongClickEventArgs(bool handled) { Handled = handled; }
+
+            public bool Handled { get; set; }
+        }
+
+        public class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
+
+            public bool HasFocus { get; }
+        }
+
+        public class LayoutChangeEventArgs : EventArgs { }
+    }
+
+    public interface IViewParent
+    {
+        IViewParent Parent { get; }
+    }
 }

@@ -54,6 +54,11 @@ namespace Android.Views
             children.Clear();
         }
 
+        public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
+
+        /// <summary>A child asks its ancestors not to take its touches (passed up the tree).</summary>
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => (Parent as ViewGroup)?.RequestDisallowInterceptTouchEvent(disallowIntercept);
+
         internal override View FindViewTraversal(int id)
         {
             var found = base.FindViewTraversal(id);

@@ -29,9 +29,11 @@ namespace Android.Widget
 
         public override bool PerformClick()
         {
-            Checked = !Checked;
+            Toggle();
             return base.PerformClick();
         }
+
+        public virtual void Toggle() => Checked = !Checked;
 
         public class CheckedChangeEventArgs : EventArgs
         {

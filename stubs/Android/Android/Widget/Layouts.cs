@@ -36,6 +36,17 @@ namespace Android.Widget
         public RelativeLayout(Context context) : base(context) { }
 
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
+
+        protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        protected virtual void OnLayout(bool changed, int l, int t, int r, int b) { }
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int w, int h) : base(w, h) { }
+        }
     }
 
     public class FrameLayout : ViewGroup
@@ -43,6 +54,8 @@ namespace Android.Widget
         public FrameLayout(Context context) : base(context) { }
 
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
     public class ScrollView : FrameLayout

@@ -49,10 +49,24 @@ namespace Android.Widget
         {
             public LayoutParams(int width, int height) : base(width, height) { }
         }
+
+        public interface IOnScrollListener
+        {
+            void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount);
+            void OnScrollStateChanged(AbsListView view, ScrollState scrollState);
+        }
     }
+
+    public enum ScrollState { Idle = 0, TouchScroll = 1, Fling = 2 }
 
     public class ListView : AbsListView
     {
+        readonly System.Collections.Generic.List<View> headers = new System.Collections.Generic.List<View>(), footers = new System.Collections.Generic.List<View>();
+        IOnScrollListener scrollListener;
+
+        /// <summary>The first item shown (stand-in state): setting the selection scrolls it to the top.</summary>
+        public int FirstVisiblePosition { get; private set; }
+
         IListAdapter adapter;
         readonly Observer observer;
 
@@ -72,11 +86,37 @@ namespace Android.Widget
             }
         }
 
+        public void SetOnScrollListener(IOnScrollListener l) => scrollListener = l;
+
+        public virtual void AddHeaderView(View v)
+        {
+            headers.Add(v);
+            Populate();
+        }
+
+        public virtual void AddFooterView(View v)
+        {
+            footers.Add(v);
+            Populate();
+        }
+
+        public virtual void SetSelection(int position) => SetSelectionFromTop(position, 0);
+
+        public virtual void SetSelectionFromTop(int position, int y)
+        {
+            FirstVisiblePosition = System.Math.Max(0, position);
+            scrollListener?.OnScroll(this, FirstVisiblePosition, ChildCount - FirstVisiblePosition, ChildCount);
+        }
+
+        public void SmoothScrollToPosition(int position) => SetSelection(position);
+
         void Populate()
         {
             RemoveAllViews();
+            headers.ForEach(AddView);
             for (int i = 0; adapter != null && i < adapter.Count; i++)
                 AddView(adapter.GetView(i, null, this));
+            footers.ForEach(AddView);
         }
 
         sealed class Observer : DataSetObserver

@@ -43,6 +43,7 @@ namespace Plugin.InAppBilling
     public class InAppBillingProduct
     {
         public string ProductId { get; set; }
+        public string LocalizedPrice { get; set; }
     }
 
     public enum ItemType { InAppPurchase, Subscription }

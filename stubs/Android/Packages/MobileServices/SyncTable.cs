@@ -16,6 +16,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
         IMobileServiceTableQuery<T> Where(Expression<Func<T, bool>> predicate);
         IMobileServiceTableQuery<T> Take(int count);
         Task<System.Collections.Generic.List<T>> ToListAsync();
+        Task<T> LookupAsync(string id);
         Task InsertAsync(T instance);
         Task UpdateAsync(T instance);
         Task PullAsync<U>(string queryId, IMobileServiceTableQuery<U> query);
@@ -43,6 +44,8 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
         public IMobileServiceTableQuery<T> Take(int count) => CreateQuery().Take(count);
 
         public Task<System.Collections.Generic.List<T>> ToListAsync() => CreateQuery().ToListAsync();
+
+        public Task<T> LookupAsync(string id) => Task.FromResult(Context.Store.Lookup(TableName, id) is JObject row ? row.ToObject<T>(client.Serializer) : default);
 
         public Task InsertAsync(T instance)
         {

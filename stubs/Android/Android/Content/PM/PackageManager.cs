@@ -7,6 +7,15 @@ namespace Android.Content.PM
     public class PackageManager : Java.Lang.Object
     {
         public virtual ActivityInfo GetActivityInfo(ComponentName component, PackageInfoFlags flags) => new ActivityInfo(component);
+
+        /// <summary>The app's package: its version is the app assembly's.</summary>
+        public virtual PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) =>
+            new PackageInfo { VersionName = StandIn.Application?.GetType().Assembly.GetName().Version?.ToString(3) };
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string VersionName { get; internal set; }
     }
 
     public class ActivityInfo : Java.Lang.Object

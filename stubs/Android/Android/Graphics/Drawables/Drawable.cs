@@ -10,6 +10,9 @@ namespace Android.Graphics.Drawables
 
         /// <summary>The drawable resource it was loaded from (stand-in state), 0 if none.</summary>
         public int ResourceId { get; }
+        public ColorFilter ColorFilter { get; private set; }
+
+        public virtual void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = new PorterDuffColorFilter(color, mode);
     }
 
     public class ColorDrawable : Drawable
