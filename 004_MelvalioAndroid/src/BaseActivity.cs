@@ -190,6 +190,9 @@ namespace Melvalio.Android
           store.DefineTable<AmmunitionType>();
           store.DefineTable<Category>();
           store.DefineTable<Cartridge>();
+          store.DefineTable<GroupAnalysis>();
+          store.DefineTable<GroupAnalysisMarker>();
+          store.DefineTable<GroupAnalysisImage>();
 
           var syncHandler = new SyncHandler(Client);
 
@@ -210,6 +213,9 @@ namespace Melvalio.Android
           AmmunitionTypes = Client.GetSyncTable<AmmunitionType>();
           Categories = Client.GetSyncTable<Category>();
           Cartridges = Client.GetSyncTable<Cartridge>();
+          GroupAnalyses = Client.GetOfflineTable<GroupAnalysis>();
+          GroupAnalysisMarkers = Client.GetOfflineTable<GroupAnalysisMarker>();
+          GroupAnalysisImages = Client.GetOfflineTable<GroupAnalysisImage>();
 
           stopWatch.Stop();
           var ttil = stopWatch.ElapsedMilliseconds;

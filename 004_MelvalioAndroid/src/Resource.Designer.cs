@@ -1598,6 +1598,9 @@ namespace Melvalio.Android
 			// aapt resource value: 0x7F0801EF
 			public const int btnNoFavorite = 2131231215;
 
+			// aapt resource value: 0x7F080300
+			public const int btnMovingTarget = 2131231488;
+
 			// aapt resource value: 0x7F0801F0
 			public const int btnScan = 2131231216;
 

@@ -55,7 +55,7 @@ namespace Melvalio.Android
 		public Action<string> InfoClicked { get; set; }
 
 		Action _changed;
-		bool changedEventEnabled = true;
+		bool changedEventEnabled = false;
 		public Action UseZeroAngleSet;
 		public Action UseZeroRangeSet;
 

@@ -86,7 +86,7 @@ namespace Melvalio.Android.Fragments
                     {
                         await BaseActivity.GroupAnalysisImages.PullAsync(false, null, false);
 
-                        adapter.NotifyDataSetChanged();
+                        adapter?.NotifyDataSetChanged();
                     });
 
                     Preferences.Set("IsGroupAnalysisFirstLoad", false);

@@ -1,6 +1,6 @@
 // Stand-in for AndroidX.RecyclerView: the list holds one bound view holder per adapter item as its children, in order
 // (all of them: nothing is recycled), rebuilt when the adapter's data changes. Scrolling moves the layout manager's first
-// visible position and tells the scroll listeners; a smooth scroll lands at once.
+// visible position (child 0 is that item) and tells the scroll listeners; a smooth scroll lands at once.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -69,6 +69,11 @@ namespace AndroidX.RecyclerView.Widget
         }
 
         internal int PositionOf(View child) => IndexOfChild(child);
+
+        // Like Android's, the list's children start at the first visible item (the ones scrolled past are detached).
+        public override int ChildCount => Math.Max(0, base.ChildCount - (layout?.FirstPosition ?? 0));
+
+        public override View GetChildAt(int index) => index < 0 ? null : base.GetChildAt(index + (layout?.FirstPosition ?? 0));
 
         void Populate()
         {

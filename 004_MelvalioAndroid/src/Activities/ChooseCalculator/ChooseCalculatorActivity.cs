@@ -13,7 +13,7 @@ namespace Melvalio.Android.Activities.ChooseCalculator
 {
 	/// <summary>
 	/// Opened from the home screen's calculator tiles (IsStandard: the BC calculator, else the 4DOF one):
-	/// calculate from one of the user's favorites of that kind, or without a favorite.
+	/// calculate from one of the user's favorites of that kind, or without a favorite; the 4DOF one also sets a moving target.
 	/// </summary>
 	[Activity(Label = "ChooseCalculatorActivity", Theme = "@style/Theme.MyTheme", ScreenOrientation = ScreenOrientation.Portrait)]
 	public class ChooseCalculatorActivity : BaseActivity
@@ -21,6 +21,7 @@ namespace Melvalio.Android.Activities.ChooseCalculator
 		public ImageButton btnBack { get; set; }
 		public TextView lblTitle { get; set; }
 		public Button btnNoFavorite { get; set; }
+		public Button btnMovingTarget { get; set; }
 		public ListView lvFavorites { get; set; }
 
 		bool IsStandard;
@@ -37,6 +38,9 @@ namespace Melvalio.Android.Activities.ChooseCalculator
 			lblTitle.Text = IsStandard ? "BC CALCULATOR" : "4DOF® CALCULATOR";
 			btnBack.Click += (sender, e) => Finish();
 			btnNoFavorite.Click += (sender, e) => StartHud(null);
+			// The moving target's speed and direction feed the 4DOF solution's lead (LocalSettings.Get4DOFInputFromStorage).
+			btnMovingTarget.Visibility = IsStandard ? ViewStates.Gone : ViewStates.Visible;
+			btnMovingTarget.Click += (sender, e) => StartActivity(typeof(MovingTargetActivity));
 			lvFavorites.ItemClick += (sender, e) => StartHud(adapter.items[e.Position].Id);
 		}
 

@@ -56,6 +56,9 @@ namespace Android.App
         /// <summary>Creates the app's Application (as Android does when the process starts) and runs its OnCreate.</summary>
         public static T CreateApplication<T>() where T : Application
         {
+            // The screens of an earlier start close first, so none of them hears events meant for the new one.
+            foreach (var activity in Enumerable.Reverse(stack.ToList()))
+                Run(() => { activity.PerformPause(); activity.PerformStop(); activity.PerformDestroy(); });
             stack.Clear();
             Dialogs.Clear();
             Toasts.Clear();

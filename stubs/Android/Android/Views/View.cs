@@ -79,9 +79,11 @@ namespace Android.Views
 
         public virtual void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
 
-        public virtual float GetX() => Left;
+        float x;
 
-        public virtual void SetX(float x) => Left = (int)x;
+        public virtual float GetX() => x;
+
+        public virtual void SetX(float x) => Left = (int)(this.x = x);
 
         public virtual float GetY() => TranslationY;
 
@@ -125,10 +127,20 @@ namespace Android.Views
         {
             if (!Focusable || IsFocused)
                 return IsFocused;
+            var previous = focused;
+            focused = this;
+            if (previous != null)
+            {
+                previous.IsFocused = false;
+                previous.FocusChange?.Invoke(previous, new FocusChangeEventArgs(false));
+            }
             IsFocused = true;
             FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
             return true;
         }
+
+        // One view on the screen has the focus: taking it takes it from the one that had it.
+        static View focused;
 
         public virtual void SetPadding(int left, int top, int right, int bottom)
         {

@@ -17,7 +17,7 @@ namespace Android.Views
 
         protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public int ChildCount => children.Count;
+        public virtual int ChildCount => children.Count;
 
         public virtual View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
 

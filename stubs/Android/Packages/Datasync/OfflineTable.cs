@@ -1,5 +1,5 @@
-// Stand-in for Microsoft.Datasync.Client's offline table interfaces, as the app's extension methods call them
-// (the app makes no table of this kind itself), and the namespaces it imports without using.
+// Stand-in for Microsoft.Datasync.Client's offline table interfaces, as the app calls them (the mobile-service sync
+// table stand-in implements them; MobileServiceClient.GetOfflineTable hands them out), and the namespaces it imports without using.
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;

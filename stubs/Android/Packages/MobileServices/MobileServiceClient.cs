@@ -41,6 +41,9 @@ namespace Microsoft.WindowsAzure.MobileServices
         public IMobileServiceSyncTable<T> GetSyncTable<T>() =>
             new MobileServiceSyncTable<T>(this, SerializerSettings.ContractResolver.ResolveTableName(typeof(T)));
 
+        /// <summary>Stands in for DatasyncClient.GetOfflineTable: an offline table in this client's local store.</summary>
+        public Microsoft.Datasync.Client.IOfflineTable<T> GetOfflineTable<T>() => (MobileServiceSyncTable<T>)GetSyncTable<T>();
+
         internal JsonSerializer Serializer => JsonSerializer.Create(SerializerSettings);
 
         internal async Task<JToken> SendAsync(HttpMethod method, string path, JObject body = null)

@@ -45,6 +45,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
     {
         readonly MobileServiceClient client;
         readonly List<TableOperation> pending = new List<TableOperation>();
+        readonly System.Threading.SemaphoreSlim pushing = new System.Threading.SemaphoreSlim(1);
         IMobileServiceSyncHandler handler;
 
         public MobileServiceSyncContext(MobileServiceClient client) { this.client = client; }
@@ -85,7 +86,15 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
                 return pending.Any(o => o.Table.TableName == table);
         }
 
+        // One push at a time, as the real context queues them: a second push waits and sends what is still pending.
         public async Task PushAsync()
+        {
+            await pushing.WaitAsync();
+            try { await PushPendingAsync(); }
+            finally { pushing.Release(); }
+        }
+
+        async Task PushPendingAsync()
         {
             List<TableOperation> operations;
             lock (pending)

@@ -1,9 +1,11 @@
 // Stand-in for Microsoft.WindowsAzure.MobileServices.Sync's sync table: the rows of one table in the local store;
 // changes are kept for the next push, PullAsync pushes pending changes then fills the table from the server.
+// It serves as a Datasync offline table too (same store, same push and pull).
 using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
@@ -23,7 +25,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
         Task PurgeAsync();
     }
 
-    sealed class MobileServiceSyncTable<T> : IMobileServiceSyncTable<T>
+    sealed class MobileServiceSyncTable<T> : IMobileServiceSyncTable<T>, Microsoft.Datasync.Client.IOfflineTable<T>
     {
         readonly MobileServiceClient client;
 
@@ -79,6 +81,30 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
                 else
                     Context.Store.Upsert(TableName, row);
             }
+        }
+
+        public Task PullItemsAsync(CancellationToken ct) => PullAsync<T>(null, null);
+
+        Microsoft.Datasync.Client.ITableQuery<T> Microsoft.Datasync.Client.IOfflineTable<T>.Where(Expression<Func<T, bool>> predicate) =>
+            (MobileServiceTableQuery<T>)Where(predicate);
+
+        public Microsoft.Datasync.Client.ITableQuery<T> OrderBy<TKey>(Expression<Func<T, TKey>> keySelector) =>
+            ((MobileServiceTableQuery<T>)CreateQuery()).OrderBy(keySelector);
+
+        public Task<System.Collections.Generic.List<T>> ToListAsync(CancellationToken ct) => ToListAsync();
+
+        public Task<T> GetItemAsync(string id, CancellationToken ct) => LookupAsync(id);
+
+        public Task InsertItemAsync(T item, CancellationToken ct) => InsertAsync(item);
+
+        public Task ReplaceItemAsync(T item, CancellationToken ct) => UpdateAsync(item);
+
+        public Task DeleteItemAsync(T item, CancellationToken ct)
+        {
+            var id = JObject.FromObject(item, client.Serializer).Value<string>(MobileServiceSystemColumns.Id);
+            Context.Store.Delete(TableName, id);
+            Context.Track(MobileServiceTableOperationKind.Delete, TableName, id);
+            return Task.CompletedTask;
         }
 
         public Task PurgeAsync()

@@ -1,5 +1,6 @@
 // Stand-in for the push-notifications plugin (Plugin.PushNotifications, on Azure Notification Hubs): the app configures it
-// and listens for notifications; no hub is reached from here, so none arrive unless a caller raises one.
+// and listens for notifications; no hub is reached from here, so none arrive unless a caller raises one (Receive).
+// Local notifications shown are kept in Shown; Tap is the user tapping one.
 using System;
 using System.Collections.Generic;
 using Plugin.PushNotifications.Abstractions;
@@ -81,16 +82,29 @@ namespace Plugin.PushNotifications
     {
         public static IPushNotifications Current { get; } = new PushNotifications();
 
-        sealed class PushNotifications : IPushNotifications
+        public sealed class PushNotifications : IPushNotifications
         {
             IPushNotificationConfigurationOptions options;
 
             public event EventHandler<PushNotificationEventArgs> PushNotificationReceived;
             public event EventHandler<PushNotificationEventArgs> PushNotificationClicked;
 
-            public void Configure(IPushNotificationConfigurationOptions options) => this.options = options;
+            public List<PushNotificationEventArgs> Shown { get; } = new List<PushNotificationEventArgs>();
 
-            public void ShowLocalNotification(PushNotificationEventArgs notification) { }
+            // Configured once per app process: a new Application's start drops an earlier one's handlers.
+            public void Configure(IPushNotificationConfigurationOptions options)
+            {
+                this.options = options;
+                PushNotificationReceived = null;
+                PushNotificationClicked = null;
+                Shown.Clear();
+            }
+
+            public void ShowLocalNotification(PushNotificationEventArgs notification) => Shown.Add(notification);
+
+            public void Receive(PushNotificationEventArgs message) => PushNotificationReceived?.Invoke(this, message);
+
+            public void Tap(PushNotificationEventArgs notification) => PushNotificationClicked?.Invoke(this, notification);
         }
     }
 }

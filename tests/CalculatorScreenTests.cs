@@ -1,0 +1,200 @@
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Melvalio.Android;
+using Melvalio.Android.Activities;
+using Melvalio.Android.Activities.AxialFormFactorType;
+using Melvalio.Android.Activities.CalculateAxialFormFactor;
+using Melvalio.Android.Activities.ChooseCalculator;
+using Melvalio.Android.Activities.RangeCard;
+using Melvalio.Android.Activities.RangeCards;
+using Melvalio.Android.Activities.ZeroAngle;
+using Melvalio.Android.Helpers;
+using Melvalio.Android.Fragments;
+using Microsoft.Maui.Storage;
+using Plugin.InAppBilling;
+using Xunit;
+
+namespace Melvalio.Tests
+{
+    // The calculator screens through the Android stand-in, reached from the main screen after signing in.
+    public class CalculatorScreenTests : IClassFixture<ServerFixture>
+    {
+        public CalculatorScreenTests(ServerFixture server) => AppDriver.SignIn();
+
+        FourDofHud2Activity OpenHud(bool standard)
+        {
+            var home = StandIn.CurrentActivity.FragmentManager.Fragments.OfType<HomeFragment>().Single();
+            Assert.True(StandIn.Tap(standard ? home.rlStandardCalculator : home.rl4DofCalculator));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity));
+            Assert.True(StandIn.Tap(((ChooseCalculatorActivity)StandIn.CurrentActivity).btnNoFavorite));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is FourDofHud2Activity hud && hud.lblComeUp.Text != ""));
+            return (FourDofHud2Activity)StandIn.CurrentActivity;
+        }
+
+        [Fact]
+        public void TheBcHudSolvesWithTheG1Drag()
+        {
+            var hud = OpenHud(true);
+            Assert.Equal("BC Calculator", hud.lblTitle.Text);
+            // The BC calculator's defaults: 1000 fps out to 1000 yd, some 3.5 s of flight and 200 ft of drop.
+            Assert.InRange(float.Parse(hud.lblComeUp.Text), 150, 250);
+        }
+
+        [Fact]
+        public void AnEditedMuzzleVelocityChangesTheHudSolution()
+        {
+            var hud = OpenHud(false);
+            var comeUp = float.Parse(hud.lblComeUp.Text);
+            Assert.True(StandIn.Tap(hud.btnEditInput));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
+            var edit = (EditInputActivity)StandIn.CurrentActivity;
+            var velocity = Slider(edit, "MVelocity").txtValue;
+            Assert.Equal("2600", velocity.Text);
+
+            StandIn.Run(() => velocity.RequestFocus());
+            StandIn.Type(velocity, "9000");
+            StandIn.Run(() => Slider(edit, "SightHeight").txtValue.RequestFocus());
+            Assert.Equal("4600", velocity.Text); // refused: leaving the field puts back the maximum
+
+            StandIn.Run(() => velocity.RequestFocus());
+            StandIn.Type(velocity, "3000");
+            Assert.True(StandIn.Tap(edit.btnSave));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud && hud.lblComeUp.Text != comeUp.ToString("0.00")));
+            Assert.InRange(float.Parse(hud.lblComeUp.Text), 1, comeUp - 1);
+        }
+
+        [Fact]
+        public void TheTableListsARowPerIntervalUpToTheMaxRange()
+        {
+            var hud = OpenHud(false);
+            Assert.True(StandIn.Tap(hud.btnViewFullTable));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ViewTableActivity));
+            var dialog = StandIn.Dialogs.OfType<AlertDialog>().Last();
+            StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txt_max_range), "1000");
+            StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txt_interval), "100");
+            Assert.True(StandIn.Tap(dialog.GetButton((int)DialogButtonType.Positive)));
+
+            var table = (ViewTableActivity)StandIn.CurrentActivity;
+            Assert.True(StandIn.RunUntil(() => table.lvRange.ChildCount > 0));
+            var rows = Enumerable.Range(0, table.lvRange.ChildCount).Select(i => table.lvRange.GetChildAt(i).FindViewById<TextView>(Resource.Id.lblRange).Text).ToList();
+            Assert.Equal(Enumerable.Range(0, 11).Select(i => (i * 100).ToString()), rows);
+            Assert.Equal("+" + hud.lblComeUp.Text, table.lvTable.GetChildAt(5).FindViewById<TextView>(Resource.Id.lblTotalComeUp).Text);
+        }
+
+        [Fact]
+        public void TheZeroAngleScreenFindsTheAngleForTheEnteredZero()
+        {
+            Assert.True(StandIn.Tap(OpenHud(false).btnEditInput));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
+            var zero = Slider(StandIn.CurrentActivity, "ZeroRange");
+            Assert.True(StandIn.Tap(zero.swUseZeroAngle));
+            Assert.True(StandIn.Tap(zero.btnFindZeroAngle));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ZeroAngleActivity));
+            var screen = StandIn.CurrentActivity;
+            StandIn.Type(Slider(screen, "MaxRange", Resource.Id.sliderViewGroup).txtValue, "200");
+            Assert.True(StandIn.Tap(((ZeroAngleActivity)screen).btnFindZeroAngle));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity && zero.txtValue.Text != "0.05"));
+            Assert.InRange(float.Parse(zero.txtValue.Text), 0.09f, 0.11f); // 12.6 in over 200 yd (drop after 0.24 s and the sight height)
+        }
+
+        [Fact]
+        public void ARangeCardSolvesItsTargets()
+        {
+            // The store knows range cards were bought; the app unlocks them through its own restore.
+            CrossInAppBilling.Current.Purchases.Add(new InAppBillingPurchase { ProductId = InAppPurhcaseHelper.RangeCard, State = PurchaseState.Purchased });
+            var hud = OpenFavoriteHud();
+            Assert.True(StandIn.Tap(hud.btnCards));
+            Assert.True(StandIn.RunUntil(() => StandIn.Dialogs.Any(m => m.FindViewById<Button>(Resource.Id.RestorePurchases) != null)));
+            Assert.True(StandIn.Tap(StandIn.Dialogs.Last(m => m.FindViewById<Button>(Resource.Id.RestorePurchases) != null).FindViewById<Button>(Resource.Id.RestorePurchases)));
+            CrossInAppBilling.Current.Purchases.Clear();
+            Assert.True(StandIn.Tap(hud.btnCards));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is RangeCardsActivity));
+            var cards = (RangeCardsActivity)StandIn.CurrentActivity;
+            Assert.True(StandIn.Tap(cards.FindViewById<View>(Resource.Id.btnAdd)));
+            Assert.True(StandIn.Tap(StandIn.Dialogs.OfType<AlertDialog>().Last().GetButton((int)DialogButtonType.Positive)));
+            Assert.True(StandIn.RunUntil(() => cards.FindViewById<ViewGroup>(Resource.Id.rvCards).ChildCount == 1));
+            StandIn.Run(() => cards.FindViewById<ViewGroup>(Resource.Id.rvCards).GetChildAt(0).PerformClick());
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is RangeCardActivity));
+            var card = (RangeCardActivity)StandIn.CurrentActivity;
+            Assert.True(StandIn.Tap(card.FindViewById<View>(Resource.Id.btnAdd)));
+            var modal = StandIn.Dialogs.Last();
+            Assert.True(StandIn.Tap(modal.FindViewById<Button>(Resource.Id.btnHundred)));
+            StandIn.Type(modal.FindViewById<EditText>(Resource.Id.txtMaxDistance), "500");
+            Assert.True(StandIn.Tap(modal.FindViewById<Button>(Resource.Id.btnSaveMultiple)));
+            var targets = card.FindViewById<ListView>(Resource.Id.lvTargets);
+            string Row(int i, int id) => targets.GetChildAt(i).FindViewById<TextView>(id).Text;
+            Assert.True(StandIn.RunUntil(() => targets.ChildCount == 5 && Row(4, Resource.Id.lblComeUp) != "0"));
+            Assert.Equal(new[] { "100", "200", "300", "400", "500" }, Enumerable.Range(0, 5).Select(i => Row(i, Resource.Id.lblDistance)));
+            Assert.Equal(hud.lblComeUp.Text, Row(4, Resource.Id.lblComeUp));
+        }
+
+        [Fact]
+        public void CalibratingTheAxialFormFactorMovesTheHudToTheObservedComeUp()
+        {
+            var hud = OpenFavoriteHud();
+            Assert.True(StandIn.Tap(hud.rlComeUp));
+            Assert.True(StandIn.Tap(StandIn.Dialogs.Last().FindViewById<Button>(Resource.Id.btn_CalibrateAxialFormFactor)));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AxialFormFactorTypeActivity));
+            Assert.True(StandIn.Tap(StandIn.CurrentActivity.FindViewById<View>(Resource.Id.btnUseActualComeUp)));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is CalculateAxialFormFactorActivity c && c.FindViewById<TextView>(Resource.Id.lblComeUp).Text != ""));
+            var calc = (CalculateAxialFormFactorActivity)StandIn.CurrentActivity;
+            Assert.Equal(hud.lblComeUp.Text, float.Parse(calc.FindViewById<TextView>(Resource.Id.lblComeUp).Text).ToString("0.00"));
+            StandIn.Type(calc.FindViewById<ListView>(Resource.Id.lvShots).GetChildAt(0).FindViewById<EditText>(Resource.Id.txtComeUp), "11.8");
+            Assert.True(StandIn.Tap(calc.FindViewById<Button>(Resource.Id.btnCalculate)));
+            Assert.True(StandIn.RunUntil(() => StandIn.Dialogs.LastOrDefault() is AlertDialog d && d.GetButton((int)DialogButtonType.Positive)?.Text == "Use Axial Form Factor"));
+            Assert.True(StandIn.Tap(((AlertDialog)StandIn.Dialogs.Last()).GetButton((int)DialogButtonType.Positive)));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AxialFormFactorTypeActivity));
+            StandIn.PressBack();
+            Assert.True(StandIn.Tap(StandIn.Dialogs.OfType<AlertDialog>().Single(d => d.Title == "Confirm").GetButton((int)DialogButtonType.Positive)));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud && hud.lblComeUp.Text != "11.48"));
+            Assert.InRange(float.Parse(hud.lblComeUp.Text), 11.75f, 11.85f);
+        }
+
+        [Fact]
+        public void AMovingTargetsSpeedIsTimedAndSaved()
+        {
+            var home = StandIn.CurrentActivity.FragmentManager.Fragments.OfType<HomeFragment>().Single();
+            Assert.True(StandIn.Tap(home.rl4DofCalculator));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity));
+            Assert.True(StandIn.Tap(((ChooseCalculatorActivity)StandIn.CurrentActivity).btnMovingTarget));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is MovingTargetActivity));
+            var moving = (MovingTargetActivity)StandIn.CurrentActivity;
+            Assert.True(StandIn.Tap(moving.rlTargetSpeed));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is TargetSpeedActivity));
+            var speed = (TargetSpeedActivity)StandIn.CurrentActivity;
+            StandIn.Type(speed.txtTargetDistance, "500");
+            StandIn.Type(speed.txtDistanceTraveled, "10");
+            StandIn.Type(speed.txtTime, "2");
+            Assert.Equal("1.48", speed.txtMoverSpeed.Text); // 10 MOA at 500 yd (52.4 in) in 2 s
+            Assert.True(StandIn.Tap(speed.btnSave));
+            // The speed dial holds tenths: the timed 1.48 mph lands on 1.5.
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == moving && moving.lblTargetSpeed.Text == "1.50 MPH"));
+            Assert.True(StandIn.Tap(moving.swMovingTargetEnable));
+            Assert.True(StandIn.Tap(moving.btnSave));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity));
+            Assert.True(Preferences.Get("MovingTargetsEnabled", false));
+            Assert.Equal(1.5f, Preferences.Get("TargetSpeed", 0f));
+        }
+
+        FourDofHud2Activity OpenFavoriteHud()
+        {
+            var hud = OpenHud(false);
+            Assert.True(StandIn.Tap(hud.btnBack));
+            Assert.True(StandIn.Tap(StandIn.Dialogs.OfType<AlertDialog>().Single(d => d.Title == "Save Favorite").GetButton((int)DialogButtonType.Positive)));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity c && c.lvFavorites.Adapter?.Count == 1 && c.lvFavorites.ChildCount == 1));
+            var list = ((ChooseCalculatorActivity)StandIn.CurrentActivity).lvFavorites;
+            StandIn.Run(() => list.PerformItemClick(list.GetChildAt(0), 0, 0));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is FourDofHud2Activity h && h != hud && h.lblComeUp.Text != ""));
+            return (FourDofHud2Activity)StandIn.CurrentActivity;
+        }
+
+        static SliderView Slider(Activity activity, string input, int containerId = Resource.Id.llContainer)
+        {
+            var container = activity.FindViewById<LinearLayout>(containerId);
+            return Enumerable.Range(0, container.ChildCount).Select(container.GetChildAt).OfType<SliderView>().Single(s => s.InputName == input);
+        }
+    }
+}

@@ -1,0 +1,125 @@
+using System.IO;
+using System.Linq;
+using Android.App;
+using Android.Widget;
+using Melvalio.Android;
+using Melvalio.Android.Activities;
+using Melvalio.Android.Activities.Favorites;
+using Melvalio.Android.Activities.SelectBullet;
+using Melvalio.Android.Fragments;
+using Xunit;
+
+namespace Melvalio.Tests
+{
+    // The ammunition, bullet and favorites screens through the Android stand-in, from the main screen.
+    public class FavoriteScreenTests : IClassFixture<ServerFixture>
+    {
+        readonly MainActivity _main;
+
+        public FavoriteScreenTests(ServerFixture server) => _main = AppDriver.SignIn();
+
+        [Fact]
+        public void AnAmmoFoundBySearchTextBecomesANewFavoritesAmmo()
+        {
+            var home = _main.FragmentManager.Fragments.OfType<HomeFragment>().Single().View;
+            StandIn.Tap(home.FindViewById<RelativeLayout>(Resource.Id.rlAmmoLibrary));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AmmoActivity));
+            var ammo = StandIn.CurrentActivity;
+            Choose(null, "Cancel");
+            var list = ammo.FindViewById<ListView>(Resource.Id.lvAmmo);
+            Assert.True(StandIn.RunUntil(() => list.ChildCount == 3));
+
+            StandIn.Type(ammo.FindViewById<EditText>(Resource.Id.txtSearch), "creedmoor");
+            Assert.Equal(new[] { "MELVALIO 6.5 Creedmoor 140 GR. Match" }, Texts(list, Resource.Id.tvName));
+            StandIn.Run(() => list.PerformItemClick(list.GetChildAt(0), 0, 0));
+            Choose("Action", "New Favorite");
+
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AddEditFavoriteActivity f && f.lblBullet.Text != null));
+            Assert.Equal("MELVALIO 6.5 Creedmoor 140 GR. Match", ((AddEditFavoriteActivity)StandIn.CurrentActivity).lblBullet.Text);
+        }
+
+        [Fact]
+        public void AFavoriteNeedsANameAndItsEditIsListed()
+        {
+            var favorites = OpenFavorites();
+            StandIn.Tap(favorites.btnAdd);
+            Choose("New favorite", "BC");
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AddEditFavoriteActivity));
+            var edit = (AddEditFavoriteActivity)StandIn.CurrentActivity;
+
+            StandIn.Tap(edit.llBullet);
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is SelectBulletActivity));
+            var select = (SelectBulletActivity)StandIn.CurrentActivity;
+            StandIn.Tap(select.btnFilter);
+            var calibers = StandIn.Dialogs.OfType<AlertDialog>().Last().FindViewById<ListView>(Resource.Id.customListLv);
+            StandIn.Run(() => calibers.PerformItemClick(null, 1, 1));
+            Assert.Equal(new[] { "MELVALIO 30 CAL 168 GR HPBT (BC)" }, Texts(select.lvBullets, Resource.Id.bulletName));
+            StandIn.Run(() => select.lvBullets.PerformItemClick(null, 0, 0));
+            Assert.Same(edit, StandIn.CurrentActivity);
+            Assert.Equal("MELVALIO 30 CAL 168 GR HPBT (BC)", edit.lblBullet.Text);
+
+            StandIn.Tap(edit.btnSave);
+            Assert.Contains("Favorite Title", StandIn.Dialogs.OfType<AlertDialog>().Single(d => d.Title == "Error").Message);
+            Assert.Same(edit, StandIn.CurrentActivity);
+            Choose("Error", "Ok");
+            StandIn.Type(edit.txtName, "Elk rifle");
+            StandIn.Tap(edit.btnSave);
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle" })));
+
+            StandIn.Run(() => favorites.lvFavorites.PerformItemClick(null, 0, 0));
+            Choose("Elk rifle", "Edit");
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AddEditFavoriteActivity e && e.txtName.Text == "Elk rifle"));
+            edit = (AddEditFavoriteActivity)StandIn.CurrentActivity;
+            Assert.Equal("MELVALIO 30 CAL 168 GR HPBT (BC)", edit.lblBullet.Text);
+            StandIn.Type(edit.txtName, "Elk rifle 168");
+            StandIn.Tap(edit.btnSave);
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle 168" })));
+        }
+
+        [Fact]
+        public void ASharedFavoritesQrCodeIsImportedThroughTheScanScreen()
+        {
+            var favorites = OpenFavorites();
+            StandIn.Tap(favorites.btnAdd);
+            Choose("New favorite", "BC");
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AddEditFavoriteActivity));
+            var edit = (AddEditFavoriteActivity)StandIn.CurrentActivity;
+            StandIn.Type(edit.txtName, "Range rifle");
+            StandIn.Tap(edit.btnSave);
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Range rifle" })));
+
+            StandIn.Run(() => favorites.lvFavorites.PerformItemClick(null, 0, 0));
+            Choose("Range rifle", "Share");
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ShareFavoriteActivity s && s.FindViewById<ImageView>(Resource.Id.imgCode).ImageBitmap != null));
+            var share = (ShareFavoriteActivity)StandIn.CurrentActivity;
+            Assert.Equal("Range rifle", share.lblFavoriteName.Text);
+            StandIn.CameraImage = Path.Combine(Path.GetTempPath(), "melvalio-shared-favorite.png");
+            using (var png = File.Create(StandIn.CameraImage))
+                share.FindViewById<ImageView>(Resource.Id.imgCode).ImageBitmap.Compress(global::Android.Graphics.Bitmap.CompressFormat.Jpeg, 100, png); // a made bitmap is written as PNG
+            StandIn.Tap(share.btnBack);
+
+            StandIn.Tap(favorites.btnScan);
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Range rifle", "Range rifle" })));
+            StandIn.CameraImage = null;
+            var saved = BaseActivity.Favorites.ToListAsync().Result;
+            Assert.Equal(saved[0].BulletId, saved[1].BulletId);
+            Assert.NotEqual(saved[0].Id, saved[1].Id);
+        }
+
+        FavoritesFragment OpenFavorites()
+        {
+            StandIn.Run(() => _main.MenuItemClick(1));
+            Assert.True(StandIn.RunUntil(() => _main.FragmentManager.Fragments.OfType<FavoritesFragment>().Any()));
+            return _main.FragmentManager.Fragments.OfType<FavoritesFragment>().Single();
+        }
+
+        static void Choose(string title, string button)
+        {
+            Assert.True(StandIn.RunUntil(() => StandIn.Dialogs.OfType<AlertDialog>().Any(d => d.Title == title)));
+            var dialog = StandIn.Dialogs.OfType<AlertDialog>().Last(d => d.Title == title);
+            StandIn.Run(() => new[] { -1, -2, -3 }.Select(dialog.GetButton).Single(b => b?.Text == button).PerformClick());
+        }
+
+        static string[] Texts(ListView list, int id) => Enumerable.Range(0, list.ChildCount).Select(i => list.GetChildAt(i).FindViewById<TextView>(id)?.Text).ToArray();
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.App;
+using Bitmap = Android.Graphics.Bitmap;
+using Android.Views;
+using Android.Widget;
+using Melvalio.Android;
+using Melvalio.Android.Activities.ImpactLocation;
+using Melvalio.Android.Activities.ImpactLocationCamera;
+using Melvalio.Android.Fragments;
+using Melvalio.Shared.Helpers;
+using Microsoft.Maui.Storage;
+using Xunit;
+
+namespace Melvalio.Tests
+{
+    // Group analysis from the main screen's Results: a target photo from the camera, reference points 1 in apart
+    // (125 px), a point of aim, impact markers; then the analysis saved and listed.
+    public class GroupAnalysisScreenTests : IClassFixture<ServerFixture>
+    {
+        readonly MainActivity _main;
+        readonly ImpactLocationActivity _screen;
+
+        public GroupAnalysisScreenTests(ServerFixture server)
+        {
+            _main = AppDriver.SignIn();
+            Preferences.Set(GroupAnalysisHelper.DistanceValueKey, 100f);
+            StandIn.CameraImage = Path.Combine(Path.GetTempPath(), "melvalio-target.png");
+            using (var file = File.Create(StandIn.CameraImage))
+                Bitmap.CreateBitmap(40, 40, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Jpeg, 100, file);
+
+            StandIn.Run(() => _main.MenuItemClick(2));
+            Assert.True(StandIn.RunUntil(() => List()?.Adapter != null));
+            StandIn.Tap(Fragment().btnAdd);
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ImpactLocationActivity));
+            _screen = (ImpactLocationActivity)StandIn.CurrentActivity;
+            StandIn.Tap(_screen.btnTakePhoto);
+            var method = StandIn.Dialogs.OfType<AlertDialog>().Single(d => d.Title == "Choose photo method.");
+            StandIn.Run(() => method.GetButton(-3).PerformClick());
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ImpactLocationCameraActivity));
+            StandIn.Tap(StandIn.CurrentActivity.FindViewById(Resource.Id.btnTakePhoto));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ImpactLocationRotateActivity));
+            StandIn.Tap(StandIn.CurrentActivity.FindViewById(Resource.Id.btnDone));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == _screen && _screen.rlContent.Visibility == ViewStates.Visible));
+
+            Place(_screen.imgAddPoint1, 100, 100);
+            Place(null, 225, 100);
+            Place(_screen.imgAddTarget, 200, 200);
+        }
+
+        [Fact]
+        public void OneImpactGivesNoGroupButItsOffset()
+        {
+            Place(_screen.imgAddHit, 200, 100);
+            Assert.True(StandIn.Tap(_screen.btnDoneAdding));
+
+            Assert.Equal("Group: 0.00 in (0.00 MOA)", _screen.lblGroup.Text);
+            Assert.Equal("Elevation Offset: 0.80 in", _screen.lblElevationOffset.Text);
+            Assert.Equal("Windage Offset: 0.00 in", _screen.lblWindageOffset.Text);
+            Assert.NotEqual(ViewStates.Visible, _screen.llAverage.Visibility);
+        }
+
+        [Fact]
+        public void TwoImpactsGiveGroupSizeAndCentreAndTheSavedAnalysisIsListed()
+        {
+            Place(_screen.imgAddHit, 200, 100);
+            Place(null, 275, 200);
+            Assert.True(StandIn.Tap(_screen.btnDoneAdding));
+
+            Assert.Equal("Group: 1.00 in (0.96 MOA)", _screen.lblGroup.Text);
+            Assert.Equal("Elevation Offset: 0.40 in", _screen.lblElevationOffset.Text);
+            Assert.Equal("Windage Offset: 0.30 in", _screen.lblWindageOffset.Text);
+            Assert.Equal(ViewStates.Visible, _screen.llAverage.Visibility);
+            Assert.Equal((237.5f, 150f), (_screen.llAverage.GetX(), _screen.llAverage.GetY()));
+
+            StandIn.Type(_screen.txtGroupTitle, "Morning group");
+            var saved = DateTime.UtcNow;
+            StandIn.Tap(_screen.btnDone);
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == _main && List().ChildCount == 1));
+            Assert.Equal("Morning group", List().GetChildAt(0).FindViewById<TextView>(Resource.Id.impactlocationsitem_tvTitle).Text);
+            // The list's background refresh reaches its last table pull before the next test's fresh install.
+            Assert.True(StandIn.RunUntil(() => Preferences.Get("TableLastSyncGroupAnalysisImage", default(DateTime)) > saved));
+        }
+
+        // Picks what to place (null: the screen already offers the next marker), then taps the photo where it goes.
+        void Place(View button, float x, float y)
+        {
+            if (button != null)
+                Assert.True(StandIn.Tap(button));
+            StandIn.Run(() => _screen.imgImage.PerformViewTap(x, y));
+        }
+
+        ImpactLocationsFragment Fragment() => _main.FragmentManager.Fragments.OfType<ImpactLocationsFragment>().SingleOrDefault();
+
+        ListView List() => Fragment()?.lvAnalyses;
+    }
+}
