@@ -8,6 +8,7 @@ using Melvalio.Android.Activities;
 using Melvalio.Android.Activities.AxialFormFactorType;
 using Melvalio.Android.Activities.CalculateAxialFormFactor;
 using Melvalio.Android.Activities.ChooseCalculator;
+using Melvalio.Android.Activities.ListSelection;
 using Melvalio.Android.Activities.RangeCard;
 using Melvalio.Android.Activities.RangeCards;
 using Melvalio.Android.Activities.ZeroAngle;
@@ -64,6 +65,33 @@ namespace Melvalio.Tests
             Assert.True(StandIn.Tap(edit.btnSave));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud && hud.lblComeUp.Text != comeUp.ToString("0.00")));
             Assert.InRange(float.Parse(hud.lblComeUp.Text), 1, comeUp - 1);
+        }
+
+        [Fact]
+        public void OutputUnitsSwitchedInTheHudOrItsInputsConvertTheDistanceOnce()
+        {
+            // the come-up box's metric switch: 500 yd is 457 m (zero 100 yd, 91 m), still so when the HUD is opened again
+            var hud = OpenHud(false);
+            Assert.True(StandIn.Tap(hud.rlComeUp));
+            var modal = StandIn.Dialogs.Last();
+            StandIn.Run(() => modal.FindViewById<Switch>(Resource.Id.sw_Units).Checked = true);
+            Assert.True(StandIn.Tap(modal.FindViewById<Button>(Resource.Id.btnSet)));
+            Assert.Equal(457f, hud.dvDistance.SelectedItem);
+            hud = ReopenHud(hud);
+            Assert.Equal((457f, 91f), (hud.dvDistance.SelectedItem, Preferences.Get("ZeroRange", 0f)));
+
+            // the edit screen's output units back to yards: 500 yd and 100 yd, converted once
+            Assert.True(StandIn.Tap(hud.btnEditInput));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
+            var edit = (EditInputActivity)StandIn.CurrentActivity;
+            Assert.True(StandIn.Tap(edit.btnShot));
+            Assert.True(StandIn.Tap(edit.rlOutputUnits));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ListSelectionActivity));
+            StandIn.Run(() => ((ListSelectionActivity)StandIn.CurrentActivity).lvSelection.PerformItemClick(null, 0, 0));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == edit));
+            Assert.True(StandIn.Tap(edit.btnSave));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud));
+            Assert.Equal((500f, 100f), (ReopenHud(hud).dvDistance.SelectedItem, Preferences.Get("ZeroRange", 0f)));
         }
 
         [Fact]
@@ -177,6 +205,16 @@ namespace Melvalio.Tests
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity));
             Assert.True(Preferences.Get("MovingTargetsEnabled", false));
             Assert.Equal(1.5f, Preferences.Get("TargetSpeed", 0f));
+        }
+
+        static FourDofHud2Activity ReopenHud(FourDofHud2Activity hud)
+        {
+            Assert.True(StandIn.Tap(hud.btnBack));
+            Assert.True(StandIn.Tap(StandIn.Dialogs.OfType<AlertDialog>().Last(d => d.Title == "Save Favorite").GetButton((int)DialogButtonType.Negative)));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity));
+            Assert.True(StandIn.Tap(((ChooseCalculatorActivity)StandIn.CurrentActivity).btnNoFavorite));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is FourDofHud2Activity h && h != hud && h.lblComeUp.Text != ""));
+            return (FourDofHud2Activity)StandIn.CurrentActivity;
         }
 
         FourDofHud2Activity OpenFavoriteHud()

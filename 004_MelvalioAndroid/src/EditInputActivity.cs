@@ -360,6 +360,7 @@ namespace Melvalio.Android
 
                 CrossSettings.Current.AddOrUpdateValue("InputUnits", (int)_inputUnits);
                 CrossSettings.Current.AddOrUpdateValue("OutputUnits", (int)_outputUnits);
+                CrossSettings.Current.AddOrUpdateValue("SavedOutputUnits", (int)_outputUnits);
                 CrossSettings.Current.AddOrUpdateValue("BulletId", bulletId);
 
                 Finish();

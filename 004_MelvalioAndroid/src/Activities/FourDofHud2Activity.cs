@@ -471,6 +471,7 @@ namespace Melvalio.Android.Activities
                         var modalZeroRange = LocalSettings.ConvertValue("ZeroRange", CrossSettings.Current.GetValueOrDefault("ZeroRange", InputNames.ZeroRangeDefault(newOutputUnits, IsStandard)), newOutputUnits);
                         CrossSettings.Current.AddOrUpdateValue("ZeroRange", modalZeroRange);
                         CrossSettings.Current.AddOrUpdateValue("OutputUnits", (int)newOutputUnits);
+                        CrossSettings.Current.AddOrUpdateValue("SavedOutputUnits", (int)newOutputUnits);
                         outputUnits = newOutputUnits;
                     }
                     else
