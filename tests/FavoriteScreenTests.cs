@@ -4,9 +4,11 @@ using Android.App;
 using Android.Widget;
 using Melvalio.Android;
 using Melvalio.Android.Activities;
+using Melvalio.Android.Activities.ChooseCalculator;
 using Melvalio.Android.Activities.Favorites;
 using Melvalio.Android.Activities.SelectBullet;
 using Melvalio.Android.Fragments;
+using Microsoft.Maui.Storage;
 using Xunit;
 
 namespace Melvalio.Tests
@@ -29,13 +31,26 @@ namespace Melvalio.Tests
             var list = ammo.FindViewById<ListView>(Resource.Id.lvAmmo);
             Assert.True(StandIn.RunUntil(() => list.ChildCount == 3));
 
-            StandIn.Type(ammo.FindViewById<EditText>(Resource.Id.txtSearch), "creedmoor");
-            Assert.Equal(new[] { "MELVALIO 6.5 Creedmoor 140 GR. Match" }, Texts(list, Resource.Id.tvName));
+            StandIn.Type(ammo.FindViewById<EditText>(Resource.Id.txtSearch), "hunting");
+            Assert.Equal(new[] { "MELVALIO 308 Winchester 165 GR. Hunting" }, Texts(list, Resource.Id.tvName));
             StandIn.Run(() => list.PerformItemClick(list.GetChildAt(0), 0, 0));
             Choose("Action", "New Favorite");
 
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AddEditFavoriteActivity f && f.lblBullet.Text != null));
-            Assert.Equal("MELVALIO 6.5 Creedmoor 140 GR. Match", ((AddEditFavoriteActivity)StandIn.CurrentActivity).lblBullet.Text);
+            var edit = (AddEditFavoriteActivity)StandIn.CurrentActivity;
+            Assert.Equal("MELVALIO 308 Winchester 165 GR. Hunting", edit.lblBullet.Text);
+
+            // the favorite's HUD calculates the ammunition's 165 gr .308 bullet, not the default bullet
+            StandIn.Type(edit.txtName, "Hunting rifle");
+            StandIn.Tap(edit.btnSave);
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == ammo));
+            StandIn.PressBack();
+            Assert.True(StandIn.Tap(_main.FragmentManager.Fragments.OfType<HomeFragment>().Single().rlStandardCalculator));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity c && c.lvFavorites.ChildCount == 1));
+            var favorites = ((ChooseCalculatorActivity)StandIn.CurrentActivity).lvFavorites;
+            StandIn.Run(() => favorites.PerformItemClick(favorites.GetChildAt(0), 0, 0));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is FourDofHud2Activity h && h.lblComeUp.Text != ""));
+            Assert.Equal((165f, 0.308f), (Preferences.Get("Weight", 0f), Preferences.Get("BoreDiameter", 0f)));
         }
 
         [Fact]

@@ -443,7 +443,9 @@ namespace Melvalio.Android
                     existingFavorite.AmmunitionId = ammoId;
                     //  Get the ammo
                     var ammo = await Ammunitions.LookupAsync(ammoId);
+                    existingFavorite.BoreDiameter = ammo.BoreDiameter;
                     existingFavorite.MVelocity = ammo.MuzzleVelocity;
+                    existingFavorite.BulletId = null;
                 }
             }
             else
