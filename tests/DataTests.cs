@@ -215,6 +215,11 @@ namespace Melvalio.Tests
             Assert.Equal((810d, 1013d, 25d, 450d, (string)null), (offline.MuzzleVelocity, offline.Pressure, offline.Temperature, offline.Distance, offline.UserId));
             PreferencesHelper.SetJson("SsoUser", new MyInfoViewModel { Id = "user-1" });
             Assert.Equal("user-1", LocalSettings.GetNewCalculationResultFromStorage(false, "Rifle", "Scope", bullet.Id, "Valley", "", ResultsIn.MRADS, UnitOfMeasure.Metric, UnitOfMeasure.Metric, favorite).UserId);
+
+            // a HUD opened after an input-units switch leaves the presets' conditions in the user's units
+            LocalSettings.ConvertSavedValues(UnitOfMeasure.English, UnitOfMeasure.Metric, false);
+            LocalSettings.GetFourDofHud(0).ApplyValues();
+            Assert.Equal((1013f, 25f), (Preferences.Get("Pressure", 0f), Preferences.Get("Temperature", 0f)));
         }
 
         [Fact]

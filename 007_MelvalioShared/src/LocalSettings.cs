@@ -774,32 +774,6 @@ namespace Melvalio.Shared
 			for (var i = 0; i < huds.Count; i++)
 			{
 				var hud = huds[i];
-				if (sourceUnits != destinationUnits)
-				{
-					if (destinationUnits == UnitOfMeasure.Metric)
-					{
-						hud.Altitude = (float)Length.FromFeet(hud.Altitude)
-							.Meters.Clamp(inputs.AltitudeMin, inputs.AltitudeMax, inputs.AltitudePrecision);
-						hud.Pressure = (float)Length.FromInches(hud.Pressure)
-							.Millimeters.Clamp(inputs.PressureMin, inputs.PressureMax, inputs.PressurePrecision);
-						hud.Temperature = (float)Temperature
-							.FromDegreesFahrenheit(hud.Temperature).DegreesCelsius.Clamp(inputs.TemperatureMin, inputs.TemperatureMax, inputs.TemperaturePrecision);
-						hud.WindSpeed = (float)Speed.FromMilesPerHour(hud.WindSpeed)
-							.KilometersPerHour.Clamp(inputs.WindSpeedMin, inputs.WindSpeedMax, inputs.WindSpeedPrecision);
-					}
-					else
-					{
-						hud.Altitude = (float)Length.FromMeters(hud.Altitude)
-							.Feet.Clamp(inputs.AltitudeMin, inputs.AltitudeMax, inputs.AltitudePrecision);
-						hud.Pressure = (float)Length.FromMillimeters(hud.Pressure)
-							.Inches.Clamp(inputs.PressureMin, inputs.PressureMax, inputs.PressurePrecision);
-						hud.Temperature = (float)Temperature
-							.FromDegreesCelsius(hud.Temperature).DegreesFahrenheit.Clamp(inputs.TemperatureMin, inputs.TemperatureMax, inputs.TemperaturePrecision);
-						hud.WindSpeed = (float)Speed.FromKilometersPerHour(hud.WindSpeed)
-							.MilesPerHour.Clamp(inputs.WindSpeedMin, inputs.WindSpeedMax, inputs.WindSpeedPrecision);
-					}
-				}
-
 				if (sourceOutputUnits != outputDestinationUnits)
 				{
 					if (outputDestinationUnits == UnitOfMeasure.Metric)
