@@ -20,7 +20,7 @@ namespace Melvalio.Tests
     public class GroupAnalysisScreenTests : IClassFixture<ServerFixture>
     {
         readonly MainActivity _main;
-        readonly ImpactLocationActivity _screen;
+        ImpactLocationActivity _screen;
 
         public GroupAnalysisScreenTests(ServerFixture server)
         {
@@ -32,6 +32,12 @@ namespace Melvalio.Tests
 
             StandIn.Run(() => _main.MenuItemClick(2));
             Assert.True(StandIn.RunUntil(() => List()?.Adapter != null));
+            NewAnalysis();
+        }
+
+        // Add, a photo from the camera, two reference points and the point of aim.
+        void NewAnalysis()
+        {
             StandIn.Tap(Fragment().btnAdd);
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ImpactLocationActivity));
             _screen = (ImpactLocationActivity)StandIn.CurrentActivity;
@@ -81,6 +87,21 @@ namespace Melvalio.Tests
             Assert.Equal("Morning group", List().GetChildAt(0).FindViewById<TextView>(Resource.Id.impactlocationsitem_tvTitle).Text);
             // The list's background refresh reaches its last table pull before the next test's fresh install.
             Assert.True(StandIn.RunUntil(() => Preferences.Get("TableLastSyncGroupAnalysisImage", default(DateTime)) > saved));
+
+            // Deleted, it is gone here and on the server, and an analysis saved after it reaches the server.
+            StandIn.Tap(List().GetChildAt(0).FindViewById(Resource.Id.impactlocationsitem_ibOptions));
+            StandIn.Tap(List().GetChildAt(0).FindViewById(Resource.Id.impactlocationsitem_btnDelete));
+            StandIn.Run(() => StandIn.Dialogs.OfType<AlertDialog>().Last(d => d.Title == "Delete").GetButton(-1).PerformClick());
+            Assert.True(StandIn.RunUntil(() => Fragment().adapter.items.Count == 0 && BaseActivity.Client.SyncContext.PendingOperations == 0));
+            NewAnalysis();
+            Place(_screen.imgAddHit, 200, 100);
+            Assert.True(StandIn.Tap(_screen.btnDoneAdding));
+            StandIn.Type(_screen.txtGroupTitle, "Evening group");
+            StandIn.Tap(_screen.btnDone);
+            Assert.True(StandIn.RunUntil(() => Fragment().adapter.items.Count == 1 && BaseActivity.Client.SyncContext.PendingOperations == 0));
+            var fresh = AppDriver.SignIn();
+            StandIn.Run(() => fresh.MenuItemClick(2));
+            Assert.True(StandIn.RunUntil(() => fresh.FragmentManager.Fragments.OfType<ImpactLocationsFragment>().SingleOrDefault()?.adapter?.items.Select(a => a.Title).SequenceEqual(new[] { "Evening group" }) == true));
         }
 
         // Picks what to place (null: the screen already offers the next marker), then taps the photo where it goes.

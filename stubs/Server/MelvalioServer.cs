@@ -132,7 +132,7 @@ namespace Melvalio.Stubs.Server
                     Me(context).Roles.Add("MobileSecurityUser");
             });
 
-            // Rows a signed-in client pushes (Azure mobile-service insert and update) belong to it.
+            // Rows a signed-in client pushes (Azure mobile-service insert, update and delete) belong to it.
             signedIn.MapPost("/tables/{name}", (HttpContext context, string name, JsonObject row) =>
             {
                 row = Camel(row);
@@ -155,6 +155,8 @@ namespace Melvalio.Stubs.Server
                 row["updatedAt"] = DateTimeOffset.UtcNow;
                 return Results.Ok(row);
             });
+            signedIn.MapDelete("/tables/{name}/{id}", (string name, string id) =>
+                Rows(name).RemoveAll(r => r["id"]?.ToString() == id) > 0 ? Results.NoContent() : Results.NotFound());
             return app;
         }
 
