@@ -97,11 +97,14 @@ namespace Melvalio.Tests
             Place(_screen.imgAddHit, 200, 100);
             Assert.True(StandIn.Tap(_screen.btnDoneAdding));
             StandIn.Type(_screen.txtGroupTitle, "Evening group");
+            saved = DateTime.UtcNow;
             StandIn.Tap(_screen.btnDone);
-            Assert.True(StandIn.RunUntil(() => Fragment().adapter.items.Count == 1 && BaseActivity.Client.SyncContext.PendingOperations == 0));
+            Assert.True(StandIn.RunUntil(() => Fragment().adapter.items.Count == 1 && BaseActivity.Client.SyncContext.PendingOperations == 0
+                && Preferences.Get("TableLastSyncGroupAnalysisImage", default(DateTime)) > saved));
             var fresh = AppDriver.SignIn();
             StandIn.Run(() => fresh.MenuItemClick(2));
-            Assert.True(StandIn.RunUntil(() => fresh.FragmentManager.Fragments.OfType<ImpactLocationsFragment>().SingleOrDefault()?.adapter?.items.Select(a => a.Title).SequenceEqual(new[] { "Evening group" }) == true));
+            Assert.True(StandIn.RunUntil(() => fresh.FragmentManager.Fragments.OfType<ImpactLocationsFragment>().SingleOrDefault()?.adapter?.items.Select(a => a.Title).SequenceEqual(new[] { "Evening group" }) == true
+                && Preferences.Get("TableLastSyncGroupAnalysisImage", default(DateTime)) > saved));
         }
 
         // Picks what to place (null: the screen already offers the next marker), then taps the photo where it goes.
