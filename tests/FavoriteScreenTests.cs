@@ -25,8 +25,17 @@ namespace Melvalio.Tests
             StandIn.Tap(home.FindViewById<RelativeLayout>(Resource.Id.rlAmmoLibrary));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AmmoActivity));
             var ammo = StandIn.CurrentActivity;
-            Choose(null, "Cancel");
             var list = ammo.FindViewById<ListView>(Resource.Id.lvAmmo);
+            // The filter offered at the start: the "Rifle" grouping lists the server's rifle cartridges, a cartridge its ammunition.
+            Assert.True(StandIn.RunUntil(() => StandIn.Dialogs.OfType<AlertDialog>().Any(d => d.Title == null)));
+            var filters = StandIn.Dialogs.OfType<AlertDialog>().Last(d => d.Title == null).FindViewById<ListView>(Resource.Id.lvFilters);
+            Assert.Equal("Rifle", Texts(filters, Resource.Id.lblTitle)[0]);
+            StandIn.Run(() => filters.PerformItemClick(null, 0, 0));
+            Assert.True(StandIn.RunUntil(() => Texts(filters, Resource.Id.lblTitle).SequenceEqual(new[] { "308 Winchester", "6.5 Creedmoor" })));
+            StandIn.Run(() => filters.PerformItemClick(null, 0, 0));
+            Assert.True(StandIn.RunUntil(() => Texts(list, Resource.Id.tvName).SequenceEqual(new[] { "MELVALIO 308 Winchester 165 GR. Hunting", "MELVALIO 308 Winchester 175 GR. Match" })));
+            StandIn.Tap(ammo.FindViewById<Button>(Resource.Id.btnFilter));
+            Choose(null, "Clear");
             Assert.True(StandIn.RunUntil(() => list.ChildCount == 3));
 
             StandIn.Type(ammo.FindViewById<EditText>(Resource.Id.txtSearch), "creedmoor");
