@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Widget;
 using Melvalio.Android;
@@ -72,8 +73,9 @@ namespace Melvalio.Tests
             Assert.Same(edit, StandIn.CurrentActivity);
             Choose("Error", "Ok");
             StandIn.Type(edit.txtName, "Elk rifle");
+            ServerFixture.Hold = new TaskCompletionSource();
             StandIn.Tap(edit.btnSave);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle" }) && ServerFixture.Holding == 1));
 
             StandIn.Run(() => favorites.lvFavorites.PerformItemClick(null, 0, 0));
             Choose("Elk rifle", "Edit");
@@ -83,6 +85,14 @@ namespace Melvalio.Tests
             StandIn.Type(edit.txtName, "Elk rifle 168");
             StandIn.Tap(edit.btnSave);
             Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle 168" })));
+
+            // Edited while its save was still on the way to the server: the edit stays here and reaches the server after it.
+            ServerFixture.Hold.SetResult();
+            ServerFixture.Hold = null;
+            Assert.True(StandIn.RunUntil(() => BaseActivity.Client.SyncContext.PendingOperations == 0));
+            Assert.Equal("Elk rifle 168", BaseActivity.Favorites.ToListAsync().Result.Single().Title);
+            BaseActivity.Favorites.PullAsync(true, null, true).Wait();
+            Assert.Equal("Elk rifle 168", BaseActivity.Favorites.ToListAsync().Result.Single().Title);
         }
 
         [Fact]

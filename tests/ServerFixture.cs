@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Melvalio.Stubs.Server;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Hosting;
@@ -13,8 +15,21 @@ namespace Melvalio.Tests
 
         public string Url { get; }
 
+        // While a test sets Hold, rows pushed to the tables wait at the server (a slow network); Holding counts them.
+        public static TaskCompletionSource Hold;
+        public static int Holding;
+
         public ServerFixture()
         {
+            _server.Use(async (context, next) =>
+            {
+                if (Hold != null && context.Request.Method == "POST" && context.Request.Path.StartsWithSegments("/tables"))
+                {
+                    Interlocked.Increment(ref Holding);
+                    await Hold.Task;
+                }
+                await next(context);
+            });
             _server.Start();
             Url = _server.Urls.First();
             Environment.SetEnvironmentVariable("MELVALIO_API_URL", Url);

@@ -1,5 +1,6 @@
 // Stand-in for Microsoft.WindowsAzure.MobileServices.Sync's sync context: local changes wait as operations
-// (an insert followed by an update stays one insert) until PushAsync sends them, in order, through the sync handler.
+// (an insert followed by an update stays one insert, unless the insert is on its way) until PushAsync sends them, in order,
+// through the sync handler.
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -47,6 +48,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
         readonly List<TableOperation> pending = new List<TableOperation>();
         readonly System.Threading.SemaphoreSlim pushing = new System.Threading.SemaphoreSlim(1);
         IMobileServiceSyncHandler handler;
+        TableOperation inFlight;
 
         public MobileServiceSyncContext(MobileServiceClient client) { this.client = client; }
 
@@ -68,7 +70,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
         {
             lock (pending)
             {
-                var earlier = pending.FirstOrDefault(o => o.Table.TableName == table && o.ItemId == id);
+                var earlier = pending.FirstOrDefault(o => o != inFlight && o.Table.TableName == table && o.ItemId == id);
                 if (earlier == null)
                     pending.Add(new TableOperation(client, kind, table, id));
                 else if (kind == MobileServiceTableOperationKind.Delete)
@@ -91,7 +93,7 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
         {
             await pushing.WaitAsync();
             try { await PushPendingAsync(); }
-            finally { pushing.Release(); }
+            finally { inFlight = null; pushing.Release(); }
         }
 
         async Task PushPendingAsync()
@@ -101,12 +103,17 @@ namespace Microsoft.WindowsAzure.MobileServices.Sync
                 operations = pending.ToList();
             foreach (var operation in operations)
             {
+                lock (pending)
+                    inFlight = operation;
                 operation.Item = operation.Kind == MobileServiceTableOperationKind.Delete ? null : Store.Lookup(operation.Table.TableName, operation.ItemId);
                 var result = await handler.ExecuteTableOperationAsync(operation);
-                if (result != null)
-                    Store.Upsert(operation.Table.TableName, result);
                 lock (pending)
+                {
                     pending.Remove(operation);
+                    // A change made to the row meanwhile waits as its own operation: the local row keeps it.
+                    if (result != null && !pending.Any(o => o.Table.TableName == operation.Table.TableName && o.ItemId == operation.ItemId))
+                        Store.Upsert(operation.Table.TableName, result);
+                }
             }
         }
 
