@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Widget;
 using Melvalio.Android;
@@ -27,8 +28,17 @@ namespace Melvalio.Tests
             StandIn.Tap(home.FindViewById<RelativeLayout>(Resource.Id.rlAmmoLibrary));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is AmmoActivity));
             var ammo = StandIn.CurrentActivity;
-            Choose(null, "Cancel");
             var list = ammo.FindViewById<ListView>(Resource.Id.lvAmmo);
+            // The filter offered at the start: the "Rifle" grouping lists the server's rifle cartridges, a cartridge its ammunition.
+            Assert.True(StandIn.RunUntil(() => StandIn.Dialogs.OfType<AlertDialog>().Any(d => d.Title == null)));
+            var filters = StandIn.Dialogs.OfType<AlertDialog>().Last(d => d.Title == null).FindViewById<ListView>(Resource.Id.lvFilters);
+            Assert.Equal("Rifle", Texts(filters, Resource.Id.lblTitle)[0]);
+            StandIn.Run(() => filters.PerformItemClick(null, 0, 0));
+            Assert.True(StandIn.RunUntil(() => Texts(filters, Resource.Id.lblTitle).SequenceEqual(new[] { "308 Winchester", "6.5 Creedmoor" })));
+            StandIn.Run(() => filters.PerformItemClick(null, 0, 0));
+            Assert.True(StandIn.RunUntil(() => Texts(list, Resource.Id.tvName).SequenceEqual(new[] { "MELVALIO 308 Winchester 165 GR. Hunting", "MELVALIO 308 Winchester 175 GR. Match" })));
+            StandIn.Tap(ammo.FindViewById<Button>(Resource.Id.btnFilter));
+            Choose(null, "Clear");
             Assert.True(StandIn.RunUntil(() => list.ChildCount == 3));
 
             StandIn.Type(ammo.FindViewById<EditText>(Resource.Id.txtSearch), "hunting");
@@ -78,8 +88,9 @@ namespace Melvalio.Tests
             Assert.Same(edit, StandIn.CurrentActivity);
             Choose("Error", "Ok");
             StandIn.Type(edit.txtName, "Elk rifle");
+            ServerFixture.Hold = new TaskCompletionSource();
             StandIn.Tap(edit.btnSave);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle" }) && ServerFixture.Holding == 1));
 
             StandIn.Run(() => favorites.lvFavorites.PerformItemClick(null, 0, 0));
             Choose("Elk rifle", "Edit");
@@ -89,6 +100,14 @@ namespace Melvalio.Tests
             StandIn.Type(edit.txtName, "Elk rifle 168");
             StandIn.Tap(edit.btnSave);
             Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle 168" })));
+
+            // Edited while its save was still on the way to the server: the edit stays here and reaches the server after it.
+            ServerFixture.Hold.SetResult();
+            ServerFixture.Hold = null;
+            Assert.True(StandIn.RunUntil(() => BaseActivity.Client.SyncContext.PendingOperations == 0));
+            Assert.Equal("Elk rifle 168", BaseActivity.Favorites.ToListAsync().Result.Single().Title);
+            BaseActivity.Favorites.PullAsync(true, null, true).Wait();
+            Assert.Equal("Elk rifle 168", BaseActivity.Favorites.ToListAsync().Result.Single().Title);
         }
 
         [Fact]
