@@ -147,6 +147,7 @@ namespace Melvalio.Tests
             StandIn.Run(() => cards.FindViewById<ViewGroup>(Resource.Id.rvCards).GetChildAt(0).PerformClick());
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is RangeCardActivity));
             var card = (RangeCardActivity)StandIn.CurrentActivity;
+            Assert.True(StandIn.RunUntil(() => !string.IsNullOrEmpty(card.FindViewById<TextView>(Resource.Id.lblTemp).Text))); // its favorite is loaded
             Assert.True(StandIn.Tap(card.FindViewById<View>(Resource.Id.btnAdd)));
             var modal = StandIn.Dialogs.Last();
             Assert.True(StandIn.Tap(modal.FindViewById<Button>(Resource.Id.btnHundred)));
