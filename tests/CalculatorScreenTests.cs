@@ -73,21 +73,24 @@ namespace Melvalio.Tests
             Assert.True(StandIn.Tap(hud.btnViewFullTable));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ViewTableActivity));
             var dialog = StandIn.Dialogs.OfType<AlertDialog>().Last();
-            StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txt_max_range), "1000");
-            StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txt_interval), "100");
+            // Past the bullet's reach: it slows below the lowest Mach of its drag table (0.5) at some 3300 yd.
+            StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txt_max_range), "3500");
+            StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txt_interval), "500");
             Assert.True(StandIn.Tap(dialog.GetButton((int)DialogButtonType.Positive)));
 
             var table = (ViewTableActivity)StandIn.CurrentActivity;
             Assert.True(StandIn.RunUntil(() => table.lvRange.ChildCount > 0));
             var rows = Enumerable.Range(0, table.lvRange.ChildCount).Select(i => table.lvRange.GetChildAt(i).FindViewById<TextView>(Resource.Id.lblRange).Text).ToList();
-            Assert.Equal(Enumerable.Range(0, 11).Select(i => (i * 100).ToString()), rows);
-            Assert.Equal("+" + hud.lblComeUp.Text, table.lvTable.GetChildAt(5).FindViewById<TextView>(Resource.Id.lblTotalComeUp).Text);
+            Assert.Equal(Enumerable.Range(0, 8).Select(i => (i * 500).ToString()), rows);
+            Assert.Equal("+" + hud.lblComeUp.Text, table.lvTable.GetChildAt(1).FindViewById<TextView>(Resource.Id.lblTotalComeUp).Text);
+            Assert.Equal("+518.20", table.lvTable.GetChildAt(7).FindViewById<TextView>(Resource.Id.lblTotalComeUp).Text);
         }
 
         [Fact]
         public void TheZeroAngleScreenFindsTheAngleForTheEnteredZero()
         {
-            Assert.True(StandIn.Tap(OpenHud(false).btnEditInput));
+            var hud = OpenHud(false);
+            Assert.True(StandIn.Tap(hud.btnEditInput));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
             var zero = Slider(StandIn.CurrentActivity, "ZeroRange");
             Assert.True(StandIn.Tap(zero.swUseZeroAngle));
@@ -98,6 +101,14 @@ namespace Melvalio.Tests
             Assert.True(StandIn.Tap(((ZeroAngleActivity)screen).btnFindZeroAngle));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity && zero.txtValue.Text != "0.05"));
             Assert.InRange(float.Parse(zero.txtValue.Text), 0.09f, 0.11f); // 12.6 in over 200 yd (drop after 0.24 s and the sight height)
+            // With the angle the HUD flies the bullet to 3500 m, slower than its drag table's lowest Mach, and solves at once.
+            Assert.True(StandIn.Tap(((EditInputActivity)StandIn.CurrentActivity).btnSave));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud && hud.lblComeUp.Text != "11.48", 4000));
+            Assert.True(StandIn.Tap(hud.dvDistance.FindViewById<ViewGroup>(Resource.Id.rv_dial).GetChildAt(0)));
+            var dialog = StandIn.Dialogs.OfType<AlertDialog>().Last();
+            StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txtEditText), "3828"); // the dial's maximum
+            Assert.True(StandIn.Tap(dialog.GetButton((int)DialogButtonType.Positive)));
+            Assert.True(StandIn.RunUntil(() => float.Parse(hud.lblComeUp.Text) > 600, 4000));
         }
 
         [Fact]

@@ -1479,7 +1479,7 @@ namespace Melvalio.Shared
                 J = i;
                 IK = i - 1;
 
-                if (AMCH > COEFF.CM[IK] && AMCH <= COEFF.CM[J])
+                if (AMCH >= COEFF.CM[IK] && AMCH <= COEFF.CM[J])
                 {
                     SF = (AMCH - COEFF.CM[IK]) / (COEFF.CM[J] - COEFF.CM[IK]);
                     COEFF.CX0T = COEFF.CXS[IK] + SF * (COEFF.CXS[J] - COEFF.CXS[IK]);
