@@ -9,6 +9,7 @@ using Melvalio.Android;
 using Melvalio.Android.Activities.ImpactLocation;
 using Melvalio.Android.Activities.ImpactLocationCamera;
 using Melvalio.Android.Fragments;
+using Melvalio.Shared;
 using Melvalio.Shared.Helpers;
 using Microsoft.Maui.Storage;
 using Xunit;
@@ -64,11 +65,12 @@ namespace Melvalio.Tests
         [Fact]
         public void TwoImpactsGiveGroupSizeAndCentreAndTheSavedAnalysisIsListed()
         {
+            Preferences.Set("ResultsIn", (int)ResultsIn.MRADS); // Settings' Results In
             Place(_screen.imgAddHit, 200, 100);
             Place(null, 275, 200);
             Assert.True(StandIn.Tap(_screen.btnDoneAdding));
 
-            Assert.Equal("Group: 1.00 in (0.96 MOA)", _screen.lblGroup.Text);
+            Assert.Equal("Group: 1.00 in (0.28 MRADS)", _screen.lblGroup.Text);
             Assert.Equal("Elevation Offset: 0.40 in", _screen.lblElevationOffset.Text);
             Assert.Equal("Windage Offset: 0.30 in", _screen.lblWindageOffset.Text);
             Assert.Equal(ViewStates.Visible, _screen.llAverage.Visibility);
@@ -79,8 +81,21 @@ namespace Melvalio.Tests
             StandIn.Tap(_screen.btnDone);
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == _main && List().ChildCount == 1));
             Assert.Equal("Morning group", List().GetChildAt(0).FindViewById<TextView>(Resource.Id.impactlocationsitem_tvTitle).Text);
+            // Reopened, it shows what it showed live, and its MOA once Results In is MOA again.
+            Reopen("Group: 1.00 in (0.28 MRADS)");
+            Preferences.Set("ResultsIn", (int)ResultsIn.MOA);
+            Reopen("Group: 1.00 in (0.96 MOA)");
             // The list's background refresh reaches its last table pull before the next test's fresh install.
             Assert.True(StandIn.RunUntil(() => Preferences.Get("TableLastSyncGroupAnalysisImage", default(DateTime)) > saved));
+        }
+
+        void Reopen(string group)
+        {
+            Assert.True(StandIn.Tap(List().GetChildAt(0).FindViewById(Resource.Id.impactlocationsitem_llContent)));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ImpactLocationActivity a && a.lblGroup.Text == group));
+            var back = DateTime.UtcNow;
+            StandIn.PressBack();
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == _main && Preferences.Get("TableLastSyncGroupAnalysisImage", default(DateTime)) > back));
         }
 
         // Picks what to place (null: the screen already offers the next marker), then taps the photo where it goes.

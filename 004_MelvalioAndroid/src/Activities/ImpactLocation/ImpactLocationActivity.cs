@@ -452,9 +452,9 @@ namespace Melvalio.Android.Activities.ImpactLocation
             }
             else
             {
-                moaValue = ResultsInConversion.From(Melvalio.Shared.ResultsIn.MOA, (float)moaValue, units, units, (float)distanceValue).As(resultsIn, (float)distanceValue, units, units);
+                var value = ResultsInConversion.From(Melvalio.Shared.ResultsIn.MOA, (float)moaValue, units, units, (float)distanceValue).As(resultsIn, (float)distanceValue, units, units);
                 var unit = ResultsInHelper.GetAbbreviation(resultsIn, distanceUnit == LengthUnit.Yard ? UnitOfMeasure.Yard : UnitOfMeasure.Meter, false);
-                lblGroup.Text = $"Group: {groupSize:n2} {groupUnitName} ({moaValue:n2} {unit})";
+                lblGroup.Text = $"Group: {groupSize:n2} {groupUnitName} ({value:n2} {unit})";
             }
 
             lblOverlayDistance.Text = $"{ObnoliaMath.Clamp(distanceValue, 0, float.MaxValue, 0)} {rangeUnitName} / {markerCount} Shots";
