@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
 using Android.Webkit;
+using Android.Widget;
 using AndroidX.ViewPager.Widget;
 using Me.Dordavan;
 using Melvalio.Android;
@@ -71,6 +72,12 @@ namespace Melvalio.Tests
             StandIn.Run(() => pager.CurrentItem = 1);
             Assert.Equal(videos, Pages(pager));
             Assert.Equal(new[] { 0.5f, 1f, 0.5f }, Dots(indicator));
+
+            // A tile's info button shows that tile's text.
+            Assert.True(StandIn.Tap(home.FindViewById(Resource.Id.btnHelpInfo)));
+            Assert.Equal("Tutorials and support", home.FindViewById<TextView>(Resource.Id.lblDetails).Text);
+            Assert.True(StandIn.Tap(home.FindViewById(Resource.Id.btnWebInfo)));
+            Assert.StartsWith("Open the Melvalio website", home.FindViewById<TextView>(Resource.Id.lblDetails).Text);
         }
 
         [Fact]

@@ -145,7 +145,7 @@ namespace Melvalio.Android.Fragments
 
 					RemoveDetails();
 
-					lblDetails.Text = HomeScreenHelper.Details[index];
+					lblDetails.Text = HomeScreenHelper.Details[index < 3 ? index : index + 1]; // Details[3] is a group-analysis tile this screen lacks
 
 					//2nd click on same window will fully close it
 					if (lastHelpClick == btnPressed)
