@@ -125,6 +125,15 @@ namespace Melvalio.Tests
             Assert.False(Preferences.Get(InAppPurhcaseHelper.MultiHud, false));
         }
 
+        [Fact]
+        public void AHelpRowFoundBySearchKeepsItsVideo()
+        {
+            var help = OpenMenu<HelpFragment>(5);
+            StandIn.Type(help.txtSearch, "getting started");
+            Assert.True(StandIn.Tap(help.lvHelp.GetChildAt(0).FindViewById<Button>(Resource.Id.btn_action)));
+            Assert.Equal("https://vimeo.com/237738443", StandIn.ExternalIntents.Single().Data.ToString());
+        }
+
         T OpenMenu<T>(int item) where T : Fragment
         {
             var menu = _main.FragmentManager.Fragments.OfType<MenuFragment>().Single().lvMenu;

@@ -74,7 +74,7 @@ namespace Melvalio.Android
                 };
             }
 
-            view.Tag = position;
+            view.Tag = adapter.allItems.IndexOf(item);
             view.FindViewById<Button>(Resource.Id.btn_action).Text = item.ButtonTitle;
             if (string.IsNullOrEmpty(item.ButtonTitle))
             {
