@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Android.App;
+using Android.Views;
 using Android.Widget;
 using Melvalio.Android;
 using Melvalio.Android.Activities;
@@ -62,6 +63,9 @@ namespace Melvalio.Tests
         [Fact]
         public void APushMessageIsShownListedAndOpened()
         {
+            // the main screen counts the server's two unread notifications on its menu
+            TextView Badge() => _main.FragmentManager.Fragments.OfType<MenuFragment>().Single().lvMenu.GetChildAt(4).FindViewById<TextView>(Resource.Id.lblNewItemCount);
+            Assert.True(StandIn.RunUntil(() => Badge().Visibility == ViewStates.Visible && Badge().Text == "2"));
             var hub = (CrossPushNotifications.PushNotifications)CrossPushNotifications.Current;
             var message = new PushNotificationEventArgs { Title = "New bullet library", Message = "The 4DOF library now has 308 175 gr OTM." };
             StandIn.Run(() => hub.Receive(message));
@@ -71,8 +75,9 @@ namespace Melvalio.Tests
             StandIn.PressBack();
 
             var list = OpenMenu<NotificationsFragment>(4).lvNotifications;
-            Assert.True(StandIn.RunUntil(() => list.ChildCount == 1 && list.GetChildAt(0).FindViewById<TextView>(Resource.Id.lblContent) != null));
+            Assert.True(StandIn.RunUntil(() => list.ChildCount == 2 && list.GetChildAt(0).FindViewById<TextView>(Resource.Id.lblContent) != null));
             Assert.Equal("NEW BULLET LIBRARY", list.GetChildAt(0).FindViewById<TextView>(Resource.Id.lblContent).Text);
+            Assert.True(StandIn.RunUntil(() => Badge().Visibility == ViewStates.Gone)); // listed, they are read
             StandIn.Run(() => list.PerformItemClick(list.GetChildAt(0), 0, 0));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is NotificationsDetailsActivity d && d.lblBody.Text != null));
             Assert.Equal(message.Message, ((NotificationsDetailsActivity)StandIn.CurrentActivity).lblBody.Text);

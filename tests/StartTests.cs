@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -11,6 +12,7 @@ using Me.Dordavan;
 using Melvalio.Android;
 using Melvalio.Android.Activities.Accept;
 using Melvalio.Android.Fragments;
+using Melvalio.Shared.Helpers;
 using Microsoft.Maui.Storage;
 using Xunit;
 
@@ -58,7 +60,12 @@ namespace Melvalio.Tests
         {
             var videos = JsonNode.Parse(await new HttpClient().GetStringAsync(_server.Url + "/api/Videos/HomeScreen")).AsArray().Select(v => (string)v["url"]).ToList();
 
+            var rating = PreferencesHelper.GetJson<RatingModel>(nameof(RatingModel));
+            rating.DateFirstLaunchUtc = DateTime.UtcNow.AddDays(-11); // the app was first opened 11 days ago
+            PreferencesHelper.SetJson(nameof(RatingModel), rating);
+
             SignIn("shooter@example.com", "Range-2024");
+            Assert.True(StandIn.RunUntil(() => StandIn.Dialogs.OfType<AlertDialog>().Any(d => d.Title == "Rate this app")));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is MainActivity main
                 && main.FragmentManager.Fragments.OfType<HomeFragment>().SingleOrDefault()?.View.FindViewById<ViewPager>(Resource.Id.vpPager).Adapter != null));
             var home = StandIn.CurrentActivity.FragmentManager.Fragments.OfType<HomeFragment>().Single().View;

@@ -7,6 +7,7 @@ using Android.Widget;
 using AndroidX.DrawerLayout.Widget;
 using Melvalio.Android.Fragments;
 using Melvalio.SDK.Services;
+using Melvalio.Shared.Helpers;
 using Plugin.Settings;
 
 namespace Melvalio.Android
@@ -37,6 +38,13 @@ namespace Melvalio.Android
 			FragmentManager.BeginTransaction()
 				.Replace(Resource.Id.flMenuContainer, _menuFragment)
 				.Commit();
+		}
+
+		protected override void OnStart()
+		{
+			base.OnStart();
+			UpdateNotificationsBadge();
+			new RatingHelper().CheckShouldShowRating();
 		}
 
 		/// <summary>
