@@ -10,6 +10,7 @@ using Melvalio.Android.Activities.CalculateAxialFormFactor;
 using Melvalio.Android.Activities.ChooseCalculator;
 using Melvalio.Android.Activities.RangeCard;
 using Melvalio.Android.Activities.RangeCards;
+using Melvalio.Android.Activities.SaveResults;
 using Melvalio.Android.Activities.ZeroAngle;
 using Melvalio.Android.Helpers;
 using Melvalio.Android.Fragments;
@@ -51,6 +52,12 @@ namespace Melvalio.Tests
             Assert.True(StandIn.Tap(hud.btnEditInput));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
             var edit = (EditInputActivity)StandIn.CurrentActivity;
+            var container = edit.FindViewById<LinearLayout>(Resource.Id.llContainer);
+            foreach (var slider in Enumerable.Range(0, container.ChildCount).Select(container.GetChildAt).OfType<SliderView>().Where(s => s.Visibility == ViewStates.Visible && s.btnInfo.Visibility == ViewStates.Visible))
+            {
+                Assert.True(StandIn.Tap(slider.btnInfo)); // each input's info shows its help
+                Assert.True(StandIn.RunUntil(() => edit.FragmentManager.Fragments.OfType<InputHelpFragment>().LastOrDefault()?.lblTitle?.Text == slider.lblTitle.Text));
+            }
             var velocity = Slider(edit, "MVelocity").txtValue;
             Assert.Equal("2600", velocity.Text);
 
@@ -82,6 +89,14 @@ namespace Melvalio.Tests
             var rows = Enumerable.Range(0, table.lvRange.ChildCount).Select(i => table.lvRange.GetChildAt(i).FindViewById<TextView>(Resource.Id.lblRange).Text).ToList();
             Assert.Equal(Enumerable.Range(0, 11).Select(i => (i * 100).ToString()), rows);
             Assert.Equal("+" + hud.lblComeUp.Text, table.lvTable.GetChildAt(5).FindViewById<TextView>(Resource.Id.lblTotalComeUp).Text);
+
+            Assert.True(StandIn.Tap(table.btnSave));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is SaveResultsActivity));
+            var save = (SaveResultsActivity)StandIn.CurrentActivity;
+            StandIn.Type(save.txtName, "Elk hunt");
+            Assert.True(StandIn.Tap(save.btnSave));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ViewTableActivity saved && saved != table));
+            Assert.Equal(ViewStates.Gone, ((ViewTableActivity)StandIn.CurrentActivity).btnSave.Visibility); // a saved result is not saved again
         }
 
         [Fact]
@@ -184,7 +199,7 @@ namespace Melvalio.Tests
             var hud = OpenHud(false);
             Assert.True(StandIn.Tap(hud.btnBack));
             Assert.True(StandIn.Tap(StandIn.Dialogs.OfType<AlertDialog>().Single(d => d.Title == "Save Favorite").GetButton((int)DialogButtonType.Positive)));
-            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity c && c.lvFavorites.Adapter?.Count == 1 && c.lvFavorites.ChildCount == 1));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity c && c.lvFavorites.ChildCount > 0 && c.lvFavorites.ChildCount == c.lvFavorites.Adapter.Count)); // the newest first
             var list = ((ChooseCalculatorActivity)StandIn.CurrentActivity).lvFavorites;
             StandIn.Run(() => list.PerformItemClick(list.GetChildAt(0), 0, 0));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is FourDofHud2Activity h && h != hud && h.lblComeUp.Text != ""));

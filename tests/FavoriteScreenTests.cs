@@ -4,6 +4,7 @@ using Android.App;
 using Android.Widget;
 using Melvalio.Android;
 using Melvalio.Android.Activities;
+using Melvalio.Android.Activities.ChooseCalculator;
 using Melvalio.Android.Activities.Favorites;
 using Melvalio.Android.Activities.SelectBullet;
 using Melvalio.Android.Fragments;
@@ -14,7 +15,7 @@ namespace Melvalio.Tests
     // The ammunition, bullet and favorites screens through the Android stand-in, from the main screen.
     public class FavoriteScreenTests : IClassFixture<ServerFixture>
     {
-        readonly MainActivity _main;
+        MainActivity _main;
 
         public FavoriteScreenTests(ServerFixture server) => _main = AppDriver.SignIn();
 
@@ -64,7 +65,7 @@ namespace Melvalio.Tests
             Choose("Error", "Ok");
             StandIn.Type(edit.txtName, "Elk rifle");
             StandIn.Tap(edit.btnSave);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).FirstOrDefault() == "Elk rifle")); // the newest first
 
             StandIn.Run(() => favorites.lvFavorites.PerformItemClick(null, 0, 0));
             Choose("Elk rifle", "Edit");
@@ -73,7 +74,7 @@ namespace Melvalio.Tests
             Assert.Equal("MELVALIO 30 CAL 168 GR HPBT (BC)", edit.lblBullet.Text);
             StandIn.Type(edit.txtName, "Elk rifle 168");
             StandIn.Tap(edit.btnSave);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle 168" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).FirstOrDefault() == "Elk rifle 168"));
         }
 
         [Fact]
@@ -86,7 +87,7 @@ namespace Melvalio.Tests
             var edit = (AddEditFavoriteActivity)StandIn.CurrentActivity;
             StandIn.Type(edit.txtName, "Range rifle");
             StandIn.Tap(edit.btnSave);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Range rifle" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).FirstOrDefault() == "Range rifle"));
 
             StandIn.Run(() => favorites.lvFavorites.PerformItemClick(null, 0, 0));
             Choose("Range rifle", "Share");
@@ -99,11 +100,19 @@ namespace Melvalio.Tests
             StandIn.Tap(share.btnBack);
 
             StandIn.Tap(favorites.btnScan);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Range rifle", "Range rifle" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).Take(2).SequenceEqual(new[] { "Range rifle", "Range rifle" })));
             StandIn.CameraImage = null;
-            var saved = BaseActivity.Favorites.ToListAsync().Result;
+            var saved = BaseActivity.Favorites.ToListAsync().Result.Where(f => f.Title == "Range rifle").ToList();
             Assert.Equal(saved[0].BulletId, saved[1].BulletId);
             Assert.NotEqual(saved[0].Id, saved[1].Id);
+
+            // on a new install the user's favorites come from the server: in Favorites, and in the BC calculator's choice
+            Assert.True(StandIn.RunUntil(() => BaseActivity.Client.SyncContext.PendingOperations == 0));
+            _main = AppDriver.SignIn();
+            favorites = OpenFavorites();
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).Count(t => t == "Range rifle") == 2));
+            StandIn.Tap(AppDriver.SignIn().FragmentManager.Fragments.OfType<HomeFragment>().Single().rlStandardCalculator);
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity c && Texts(c.lvFavorites, Resource.Id.lblListItemText).Count(t => t == "Range rifle") == 2));
         }
 
         FavoritesFragment OpenFavorites()

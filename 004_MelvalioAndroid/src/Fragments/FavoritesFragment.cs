@@ -12,6 +12,8 @@ using Melvalio.Android.Activities.ScanQrCode;
 using Melvalio.Poco.Models.Users;
 using Melvalio.Shared;
 using Melvalio.Shared.Helpers;
+using Microsoft.Maui.Storage;
+using Plugin.Connectivity;
 using Newtonsoft.Json;
 
 namespace Melvalio.Android.Fragments
@@ -64,6 +66,11 @@ namespace Melvalio.Android.Fragments
 
 		async Task GetData()
 		{
+			if (CrossConnectivity.Current.IsConnected && Preferences.Get("IsFavoriteFirstLoad", true))
+			{
+				await BaseActivity.Favorites.PullAsync();
+				Preferences.Set("IsFavoriteFirstLoad", false);
+			}
 			var userId = PreferencesHelper.GetJson<MyInfoViewModel>("SsoUser", "")?.Id;
 			var favorites = (await BaseActivity.Favorites.ToListAsync()).Where(m => m.UserId == userId).OrderByDescending(m => m.DateUpdatedUtc).ToList();
 			adapter = new CustomListAdapter<Favorite>(favorites, GetView) { NoContentText = "No favorites yet" };

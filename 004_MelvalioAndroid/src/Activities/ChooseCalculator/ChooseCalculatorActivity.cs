@@ -8,6 +8,8 @@ using Android.Widget;
 using Melvalio.Poco.Models.Users;
 using Melvalio.Shared;
 using Melvalio.Shared.Helpers;
+using Microsoft.Maui.Storage;
+using Plugin.Connectivity;
 
 namespace Melvalio.Android.Activities.ChooseCalculator
 {
@@ -47,6 +49,11 @@ namespace Melvalio.Android.Activities.ChooseCalculator
 		protected override async void OnResume()
 		{
 			base.OnResume();
+			if (CrossConnectivity.Current.IsConnected && Preferences.Get("IsFavoriteFirstLoad", true))
+			{
+				await Favorites.PullAsync();
+				Preferences.Set("IsFavoriteFirstLoad", false);
+			}
 			var userId = PreferencesHelper.GetJson<MyInfoViewModel>("SsoUser", "")?.Id;
 			var favorites = (await Favorites.ToListAsync()).Where(m => m.UserId == userId && m.IsFourDof != IsStandard).OrderByDescending(m => m.DateUpdatedUtc).ToList();
 			adapter = new CustomListAdapter<Favorite>(favorites, GetView) { NoContentText = "No favorites yet" };

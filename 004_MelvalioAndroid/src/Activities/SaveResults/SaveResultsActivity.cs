@@ -65,6 +65,7 @@ namespace Melvalio.Android.Activities.SaveResults
 				intent.PutExtra("FavoriteId", favoriteId);
 				intent.PutExtra("IsStandard", isStandard);
 				intent.PutExtra("ShowModal", Intent.GetBooleanExtra("ShowModal", true));
+				intent.PutExtra("HideSave", true);
 				StartActivity(intent);
 				Finish();
 			};
