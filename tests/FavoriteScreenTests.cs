@@ -17,7 +17,7 @@ namespace Melvalio.Tests
     // The ammunition, bullet and favorites screens through the Android stand-in, from the main screen.
     public class FavoriteScreenTests : IClassFixture<ServerFixture>
     {
-        readonly MainActivity _main;
+        MainActivity _main;
 
         public FavoriteScreenTests(ServerFixture server) => _main = AppDriver.SignIn();
 
@@ -56,9 +56,10 @@ namespace Melvalio.Tests
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == ammo));
             StandIn.PressBack();
             Assert.True(StandIn.Tap(_main.FragmentManager.Fragments.OfType<HomeFragment>().Single().rlStandardCalculator));
-            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity c && c.lvFavorites.ChildCount == 1));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity c && Texts(c.lvFavorites, Resource.Id.lblListItemText).Contains("Hunting rifle")));
             var favorites = ((ChooseCalculatorActivity)StandIn.CurrentActivity).lvFavorites;
-            StandIn.Run(() => favorites.PerformItemClick(favorites.GetChildAt(0), 0, 0));
+            var hunting = System.Array.IndexOf(Texts(favorites, Resource.Id.lblListItemText), "Hunting rifle");
+            StandIn.Run(() => favorites.PerformItemClick(favorites.GetChildAt(hunting), hunting, hunting));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is FourDofHud2Activity h && h.lblComeUp.Text != ""));
             Assert.Equal((165f, 0.308f), (Preferences.Get("Weight", 0f), Preferences.Get("BoreDiameter", 0f)));
         }
@@ -90,7 +91,7 @@ namespace Melvalio.Tests
             StandIn.Type(edit.txtName, "Elk rifle");
             ServerFixture.Hold = new TaskCompletionSource();
             StandIn.Tap(edit.btnSave);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle" }) && ServerFixture.Holding == 1));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).FirstOrDefault() == "Elk rifle" && ServerFixture.Holding == 1)); // the newest first
 
             StandIn.Run(() => favorites.lvFavorites.PerformItemClick(null, 0, 0));
             Choose("Elk rifle", "Edit");
@@ -99,15 +100,15 @@ namespace Melvalio.Tests
             Assert.Equal("MELVALIO 30 CAL 168 GR HPBT (BC)", edit.lblBullet.Text);
             StandIn.Type(edit.txtName, "Elk rifle 168");
             StandIn.Tap(edit.btnSave);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Elk rifle 168" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).FirstOrDefault() == "Elk rifle 168"));
 
             // Edited while its save was still on the way to the server: the edit stays here and reaches the server after it.
             ServerFixture.Hold.SetResult();
             ServerFixture.Hold = null;
             Assert.True(StandIn.RunUntil(() => BaseActivity.Client.SyncContext.PendingOperations == 0));
-            Assert.Equal("Elk rifle 168", BaseActivity.Favorites.ToListAsync().Result.Single().Title);
+            Assert.Equal("Elk rifle 168", BaseActivity.Favorites.ToListAsync().Result.Single(f => f.Title.StartsWith("Elk")).Title);
             BaseActivity.Favorites.PullAsync(true, null, true).Wait();
-            Assert.Equal("Elk rifle 168", BaseActivity.Favorites.ToListAsync().Result.Single().Title);
+            Assert.Equal("Elk rifle 168", BaseActivity.Favorites.ToListAsync().Result.Single(f => f.Title.StartsWith("Elk")).Title);
         }
 
         [Fact]
@@ -120,7 +121,7 @@ namespace Melvalio.Tests
             var edit = (AddEditFavoriteActivity)StandIn.CurrentActivity;
             StandIn.Type(edit.txtName, "Range rifle");
             StandIn.Tap(edit.btnSave);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Range rifle" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).FirstOrDefault() == "Range rifle"));
 
             StandIn.Run(() => favorites.lvFavorites.PerformItemClick(null, 0, 0));
             Choose("Range rifle", "Share");
@@ -133,11 +134,19 @@ namespace Melvalio.Tests
             StandIn.Tap(share.btnBack);
 
             StandIn.Tap(favorites.btnScan);
-            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).SequenceEqual(new[] { "Range rifle", "Range rifle" })));
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).Take(2).SequenceEqual(new[] { "Range rifle", "Range rifle" })));
             StandIn.CameraImage = null;
-            var saved = BaseActivity.Favorites.ToListAsync().Result;
+            var saved = BaseActivity.Favorites.ToListAsync().Result.Where(f => f.Title == "Range rifle").ToList();
             Assert.Equal(saved[0].BulletId, saved[1].BulletId);
             Assert.NotEqual(saved[0].Id, saved[1].Id);
+
+            // on a new install the user's favorites come from the server: in Favorites, and in the BC calculator's choice
+            Assert.True(StandIn.RunUntil(() => BaseActivity.Client.SyncContext.PendingOperations == 0));
+            _main = AppDriver.SignIn();
+            favorites = OpenFavorites();
+            Assert.True(StandIn.RunUntil(() => Texts(favorites.lvFavorites, Resource.Id.lblListItemText).Count(t => t == "Range rifle") == 2));
+            StandIn.Tap(AppDriver.SignIn().FragmentManager.Fragments.OfType<HomeFragment>().Single().rlStandardCalculator);
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity c && Texts(c.lvFavorites, Resource.Id.lblListItemText).Count(t => t == "Range rifle") == 2));
         }
 
         FavoritesFragment OpenFavorites()
