@@ -44,6 +44,7 @@ namespace Android.App
         {
             OnCreate(null);
             started = true;
+            FragmentManager.ExecutePendingTransactions();
             OnStart();
             PerformResume();
         }

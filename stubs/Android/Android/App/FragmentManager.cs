@@ -1,5 +1,6 @@
-// Stand-in for Android.App.FragmentManager and FragmentTransaction: a committed transaction runs on the UI loop
-// (CommitNow at once); an added fragment is created, its view put into the container and it is resumed with its activity.
+// Stand-in for Android.App.FragmentManager and FragmentTransaction: a committed transaction runs on the UI loop, or
+// before the activity's OnStart as on Android (CommitNow at once); an added fragment is created, its view put into the
+// container and it is resumed with its activity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,12 +12,21 @@ namespace Android.App
     {
         readonly Activity activity;
         readonly List<(Fragment fragment, int container)> added = new List<(Fragment, int)>();
+        internal readonly List<FragmentTransaction> pending = new List<FragmentTransaction>();
 
         internal FragmentManager(Activity activity) { this.activity = activity; }
 
         public IList<Fragment> Fragments => added.Select(a => a.fragment).ToList();
 
         public virtual FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
+
+        public virtual bool ExecutePendingTransactions()
+        {
+            var transactions = pending.ToList();
+            pending.Clear();
+            transactions.ForEach(transaction => transaction.CommitNow());
+            return transactions.Count > 0;
+        }
 
         internal void Add(int containerViewId, Fragment fragment)
         {
@@ -94,7 +104,8 @@ namespace Android.App
 
         public virtual int Commit()
         {
-            StandIn.Post(CommitNow);
+            manager.pending.Add(this);
+            StandIn.Post(() => { if (manager.pending.Remove(this)) CommitNow(); });
             return 0;
         }
 
