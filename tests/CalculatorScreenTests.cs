@@ -146,12 +146,12 @@ namespace Melvalio.Tests
             Assert.InRange(float.Parse(zero.txtValue.Text), 0.09f, 0.11f); // 12.6 in over 200 yd (drop after 0.24 s and the sight height)
             // With the angle the HUD flies the bullet to 3500 m, slower than its drag table's lowest Mach, and solves at once.
             Assert.True(StandIn.Tap(((EditInputActivity)StandIn.CurrentActivity).btnSave));
-            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud && hud.lblComeUp.Text != "11.48", 4000));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud && hud.lblComeUp.Text != "11.48"));
             Assert.True(StandIn.Tap(hud.dvDistance.FindViewById<ViewGroup>(Resource.Id.rv_dial).GetChildAt(0)));
             var dialog = StandIn.Dialogs.OfType<AlertDialog>().Last();
             StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txtEditText), "3828"); // the dial's maximum
             Assert.True(StandIn.Tap(dialog.GetButton((int)DialogButtonType.Positive)));
-            Assert.True(StandIn.RunUntil(() => float.Parse(hud.lblComeUp.Text) > 600, 4000));
+            Assert.True(StandIn.RunUntil(() => float.Parse(hud.lblComeUp.Text) > 600));
         }
 
         [Fact]
