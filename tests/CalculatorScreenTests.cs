@@ -75,7 +75,7 @@ namespace Melvalio.Tests
         }
 
         [Fact]
-        public void OutputUnitsSwitchedInTheHudOrItsInputsConvertTheDistanceOnce()
+        public void UnitsSwitchedInTheHudOrItsInputsConvertTheValuesOnce()
         {
             // the come-up box's metric switch: 500 yd is 457 m (zero 100 yd, 91 m), still so when the HUD is opened again
             var hud = OpenHud(false);
@@ -88,17 +88,57 @@ namespace Melvalio.Tests
             Assert.Equal((457f, 91f), (hud.dvDistance.SelectedItem, Preferences.Get("ZeroRange", 0f)));
 
             // the edit screen's output units back to yards: 500 yd and 100 yd, converted once
-            Assert.True(StandIn.Tap(hud.btnEditInput));
-            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
-            var edit = (EditInputActivity)StandIn.CurrentActivity;
+            var edit = OpenEdit(hud);
             Assert.True(StandIn.Tap(edit.btnShot));
-            Assert.True(StandIn.Tap(edit.rlOutputUnits));
-            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ListSelectionActivity));
-            StandIn.Run(() => ((ListSelectionActivity)StandIn.CurrentActivity).lvSelection.PerformItemClick(null, 0, 0));
-            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == edit));
+            Pick(edit, edit.rlOutputUnits, "US Standard");
             Assert.True(StandIn.Tap(edit.btnSave));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud));
-            Assert.Equal((500f, 100f), (ReopenHud(hud).dvDistance.SelectedItem, Preferences.Get("ZeroRange", 0f)));
+            hud = ReopenHud(hud);
+            Assert.Equal((500f, 100f), (hud.dvDistance.SelectedItem, Preferences.Get("ZeroRange", 0f)));
+
+            // the edit screen's input units to metric, left with back: the HUD solves at once, and reopened converts once
+            StandIn.Run(() => hud.dvDistance.SetSelection(1000, true));
+            Assert.True(StandIn.RunUntil(() => hud.lblComeUp.Text == "36.04"));
+            edit = OpenEdit(hud);
+            Assert.True(StandIn.Tap(edit.btnShot));
+            Pick(edit, edit.rlInputUnits, "Metric");
+            Assert.True(StandIn.Tap(edit.btnBack));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud));
+            Assert.InRange(float.Parse(hud.lblComeUp.Text), 35.5f, 36.5f);
+            hud = ReopenHud(hud);
+            Assert.InRange(float.Parse(hud.lblComeUp.Text), 35.5f, 36.5f);
+            Assert.Equal((792f, 3.81f, 177.8f, 21f), StoredInputs());
+
+            // back to US Standard with a .308 bore, saved: converted once
+            edit = OpenEdit(hud);
+            Assert.True(StandIn.Tap(edit.btnRifle));
+            Pick(edit, edit.rlBoreDiameter, ".308");
+            Assert.True(StandIn.Tap(edit.btnShot));
+            Pick(edit, edit.rlInputUnits, "US Standard");
+            Assert.True(StandIn.Tap(edit.btnSave));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud));
+            Assert.InRange(float.Parse(ReopenHud(hud).lblComeUp.Text), 35.5f, 36.5f);
+            Assert.Equal((2598f, 1.5f, 7f, 70f), StoredInputs());
+            Assert.Equal(0.308f, Preferences.Get("BoreDiameter", 0f));
+
+            (float, float, float, float) StoredInputs() => (Preferences.Get("MVelocity", 0f), Preferences.Get("SightHeight", 0f),
+                Preferences.Get("BarrelTwist", 0f), Preferences.Get("BaselineTemperature", 0f));
+        }
+
+        static EditInputActivity OpenEdit(FourDofHud2Activity hud)
+        {
+            Assert.True(StandIn.Tap(hud.btnEditInput));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
+            return (EditInputActivity)StandIn.CurrentActivity;
+        }
+
+        static void Pick(EditInputActivity edit, View row, string option)
+        {
+            Assert.True(StandIn.Tap(row));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ListSelectionActivity));
+            var list = ((ListSelectionActivity)StandIn.CurrentActivity).lvSelection;
+            StandIn.Run(() => list.PerformItemClick(null, ((CustomListAdapter<string>)list.Adapter).items.IndexOf(option), 0));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == edit));
         }
 
         [Fact]

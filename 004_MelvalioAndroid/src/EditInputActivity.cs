@@ -842,6 +842,7 @@ namespace Melvalio.Android
 
                     if (_inputUnits != inputUnits)
                     {
+                        LocalSettings.ConvertSavedValues(inputUnits, _outputUnits, IsStandard);
                         _inputUnits = inputUnits;
                         var inputs = new Inputs(_inputUnits, _outputUnits, IsStandard);
                         var itemsForHud = InputHelper.GetInputsForInputUnitsChange(inputs);
