@@ -39,7 +39,7 @@ namespace Melvalio.Tests
             var settings = OpenMenu<SettingsFragment>(6);
             Assert.True(StandIn.Tap(settings.rlResultsIn));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ListSelectionActivity));
-            Assert.True(TapItem(StandIn.CurrentActivity.FindViewById<ListView>(Resource.Id.lvSelection), Resource.Id.lblListItemText, ResultsInHelper.GetDisplayName(ResultsIn.MRADS)));
+            Assert.True(AppDriver.TapItem(StandIn.CurrentActivity.FindViewById<ListView>(Resource.Id.lvSelection), Resource.Id.lblListItemText, ResultsInHelper.GetDisplayName(ResultsIn.MRADS)));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is MainActivity));
             Assert.Equal(ResultsInHelper.GetDisplayName(ResultsIn.MRADS), settings.lblResultsIn.Text);
 
@@ -99,7 +99,7 @@ namespace Melvalio.Tests
                 var setup = (SetupDeviceActivity)StandIn.CurrentActivity;
                 Assert.True(StandIn.Tap(setup.swUseKestrel));
                 Assert.True(StandIn.RunUntil(() => setup.lvDevices.ChildCount == 1 && setup.lvDevices.GetChildAt(0).FindViewById<TextView>(Resource.Id.lblDevice) != null));
-                Assert.True(TapItem(setup.lvDevices, Resource.Id.lblDevice, "WFANO-02 1234"));
+                Assert.True(AppDriver.TapItem(setup.lvDevices, Resource.Id.lblDevice, "WFANO-02 1234"));
                 Assert.True(StandIn.RunUntil(() => hud.lblHumidity.Text == "45%"));
                 StandIn.PressBack();
                 Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == hud));
@@ -156,17 +156,9 @@ namespace Melvalio.Tests
             if (favorite == null)
                 StandIn.Tap(choose.btnNoFavorite);
             else
-                Assert.True(StandIn.RunUntil(() => TapItem(choose.lvFavorites, Resource.Id.lblListItemText, favorite)));
+                Assert.True(StandIn.RunUntil(() => AppDriver.TapItem(choose.lvFavorites, Resource.Id.lblListItemText, favorite)));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is FourDofHud2Activity hud && hud.lblComeUp.Text != ""));
             return (FourDofHud2Activity)StandIn.CurrentActivity;
-        }
-
-        static bool TapItem(ListView list, int textId, string text)
-        {
-            var i = Enumerable.Range(0, list.ChildCount).FirstOrDefault(i => list.GetChildAt(i).FindViewById<TextView>(textId)?.Text == text, -1);
-            if (i >= 0)
-                StandIn.Run(() => list.PerformItemClick(list.GetChildAt(i), i, i));
-            return i >= 0;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using Android.App;
 using Android.Views;
+using Android.Widget;
 using Melvalio.Android;
 using Melvalio.Android.Fragments;
 using Microsoft.Maui.Storage;
@@ -28,6 +29,15 @@ namespace Melvalio.Tests
             StandIn.Tap(login.btnLogin);
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is MainActivity main && main.FragmentManager.Fragments.OfType<HomeFragment>().Any()));
             return (MainActivity)StandIn.CurrentActivity;
+        }
+
+        // Taps the list's row whose text view (textId) shows text; false while no row shows it.
+        public static bool TapItem(ListView list, int textId, string text)
+        {
+            var i = Enumerable.Range(0, list.ChildCount).FirstOrDefault(i => list.GetChildAt(i).FindViewById<TextView>(textId)?.Text == text, -1);
+            if (i >= 0)
+                StandIn.Run(() => list.PerformItemClick(list.GetChildAt(i), i, i));
+            return i >= 0;
         }
     }
 }

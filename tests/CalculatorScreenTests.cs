@@ -50,9 +50,7 @@ namespace Melvalio.Tests
         {
             var hud = OpenHud(false);
             var comeUp = float.Parse(hud.lblComeUp.Text);
-            Assert.True(StandIn.Tap(hud.btnEditInput));
-            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
-            var edit = (EditInputActivity)StandIn.CurrentActivity;
+            var edit = OpenEdit(hud);
             var container = edit.FindViewById<LinearLayout>(Resource.Id.llContainer);
             foreach (var slider in Enumerable.Range(0, container.ChildCount).Select(container.GetChildAt).OfType<SliderView>().Where(s => s.Visibility == ViewStates.Visible && s.btnInfo.Visibility == ViewStates.Visible))
             {
@@ -136,8 +134,7 @@ namespace Melvalio.Tests
         {
             Assert.True(StandIn.Tap(row));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ListSelectionActivity));
-            var list = ((ListSelectionActivity)StandIn.CurrentActivity).lvSelection;
-            StandIn.Run(() => list.PerformItemClick(null, ((CustomListAdapter<string>)list.Adapter).items.IndexOf(option), 0));
+            Assert.True(AppDriver.TapItem(((ListSelectionActivity)StandIn.CurrentActivity).lvSelection, Resource.Id.lblListItemText, option));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == edit));
         }
 
@@ -173,9 +170,7 @@ namespace Melvalio.Tests
         public void TheZeroAngleScreenFindsTheAngleForTheEnteredZero()
         {
             var hud = OpenHud(false);
-            Assert.True(StandIn.Tap(hud.btnEditInput));
-            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
-            var zero = Slider(StandIn.CurrentActivity, "ZeroRange");
+            var zero = Slider(OpenEdit(hud), "ZeroRange");
             Assert.True(StandIn.Tap(zero.swUseZeroAngle));
             Assert.True(StandIn.Tap(zero.btnFindZeroAngle));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ZeroAngleActivity));
