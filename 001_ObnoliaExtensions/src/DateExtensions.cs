@@ -90,14 +90,14 @@ namespace Obnolia.Extensions
         {
             var originalDate = dt;
             var delta = (d.Ticks - (dt.Ticks % d.Ticks)) % d.Ticks;
-            return new DateTime(dt.Ticks + delta).ApplyDaylightSavings(originalDate);
+            return new DateTime(dt.Ticks + delta, dt.Kind).ApplyDaylightSavings(originalDate);
         }
 
         public static DateTime RoundDown(this DateTime dt, TimeSpan d)
         {
             var originalDate = dt;
             var delta = dt.Ticks % d.Ticks;
-            return new DateTime(dt.Ticks - delta).ApplyDaylightSavings(originalDate);
+            return new DateTime(dt.Ticks - delta, dt.Kind).ApplyDaylightSavings(originalDate);
         }
 
         public static DateTime RoundToNearest(this DateTime dt, TimeSpan d)
