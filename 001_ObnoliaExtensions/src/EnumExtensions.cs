@@ -31,7 +31,7 @@ namespace Obnolia.Extensions
                 .Select(f => new { field = f, attribute = f.GetCustomAttribute<EnumOrderAttribute>() })
                 .Select(fieldInfo => new
                 {
-                    name = fieldInfo.field.GetCustomAttribute<DisplayAttribute>().Name,
+                    name = fieldInfo.field.GetCustomAttribute<DisplayAttribute>()?.Name,
                     order = fieldInfo.attribute?.Order ?? 0
                 })
                 .OrderBy(m => m.order)
