@@ -92,7 +92,7 @@ namespace Me.Dordavan
             if (newCount == ChildCount)
                 return;
 
-            _lastPosition = _lastPosition < newCount ? _viewPager.CurrentItem : -1;
+            _lastPosition = _viewPager.CurrentItem;
             CreateIndicators();
         }
 
