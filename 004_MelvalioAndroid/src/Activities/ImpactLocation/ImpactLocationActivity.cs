@@ -278,6 +278,11 @@ namespace Melvalio.Android.Activities.ImpactLocation
                     sw.Restart();
                     var group = await GroupAnalyses.GetItemAsync(groupAnalysisId);
                     sw.Stop();
+                    if (group == null)
+                    {
+                        Finish();
+                        return;
+                    }
                     var groupTime = sw.ElapsedMilliseconds;
                     sw.Restart();
                     var markers = await GroupAnalysisMarkers.Where(m => m.GroupAnalysisId == group.Id).OrderBy(i => i.Number).ToListAsync();
