@@ -45,6 +45,37 @@ namespace Melvalio.Android.Activities.ImpactLocationCamera
             SetupViewBindings();
         }
 
+        protected override void OnResume()
+        {
+            base.OnResume();
+
+            // Reopen the camera when returning to the screen while the surface is still alive
+            if (camera == null && surfaceTexture != null && textureView.IsAvailable)
+            {
+                camera = Camera.Open((int)cameraType);
+                if (flashOn)
+                {
+                    var p = camera.GetParameters();
+                    p.FlashMode = "torch";
+                    camera.SetParameters(p);
+                }
+                camera.SetPreviewTexture(surfaceTexture);
+                PrepareAndStartCamera();
+            }
+        }
+
+        protected override void OnPause()
+        {
+            if (camera != null)
+            {
+                camera.StopPreview();
+                camera.Release();
+                camera = null;
+            }
+
+            base.OnPause();
+        }
+
         public void SetupViewBindings()
         {
             // Set close action for back button
@@ -159,8 +190,12 @@ namespace Melvalio.Android.Activities.ImpactLocationCamera
         /// <param name="surface">The surface</param>
         public bool OnSurfaceTextureDestroyed(SurfaceTexture surface)
         {
-            camera.StopPreview();
-            camera.Release();
+            if (camera != null)
+            {
+                camera.StopPreview();
+                camera.Release();
+                camera = null;
+            }
             return true;
         }
 

@@ -9,6 +9,7 @@ namespace Android.Views
     public class TextureView : View
     {
         ISurfaceTextureListener listener;
+        SurfaceTexture surface;
 
         public TextureView(Context context) : base(context) { }
 
@@ -21,9 +22,11 @@ namespace Android.Views
             {
                 listener = value;
                 if (value != null)
-                    Post(() => value.OnSurfaceTextureAvailable(new SurfaceTexture(), Width, Height));
+                    Post(() => value.OnSurfaceTextureAvailable(surface = new SurfaceTexture(), Width, Height));
             }
         }
+
+        public virtual bool IsAvailable => surface != null;
 
         public virtual Bitmap Bitmap => App.StandIn.CameraImage == null ? null : BitmapFactory.DecodeFile(App.StandIn.CameraImage, null);
 
