@@ -295,7 +295,8 @@ namespace Melvalio.Android.Activities.ImpactLocationCamera
             double denominator = Math.Pow(10d, (double)precision);
             double newValue = Math.Round(((double)sbValue + ((double)minimum * denominator)) / denominator, precision, MidpointRounding.AwayFromZero);
 
-            if (decimal.Parse(input.Text.TrimEnd(".".ToCharArray())) != decimal.Parse(newValue.ToString(), System.Globalization.NumberStyles.Float))
+            decimal currentValue;
+            if (!decimal.TryParse(input.Text.TrimEnd(".".ToCharArray()), out currentValue) || currentValue != decimal.Parse(newValue.ToString(), System.Globalization.NumberStyles.Float))
             {
                 newValue = (float)Math.Round((double)newValue / 5, 1, MidpointRounding.AwayFromZero) * 5;
                 RotateImage((float)newValue);
