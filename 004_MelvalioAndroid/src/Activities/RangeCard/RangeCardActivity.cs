@@ -190,6 +190,9 @@ namespace Melvalio.Android.Activities.RangeCard
         {
             RunOnUiThread(() =>
             {
+                if (_favorite == null)
+                    return;
+
                 var unit_of_measure = (UnitOfMeasure)_favorite.InputUnits;
 
                 var incoming = JsonConvert.DeserializeObject<BleData>(JsonConvert.SerializeObject(e));
