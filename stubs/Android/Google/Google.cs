@@ -14,9 +14,16 @@ namespace Android.Gms.Tasks
         void OnSuccess(Java.Lang.Object result);
     }
 
+    public interface IOnCompleteListener
+    {
+        void OnComplete(Task task);
+    }
+
     public abstract class Task : Java.Lang.Object
     {
         public abstract Task AddOnSuccessListener(App.Activity activity, IOnSuccessListener l);
+
+        public abstract Task AddOnCompleteListener(IOnCompleteListener l);
     }
 
     sealed class DoneTask : Task
@@ -28,6 +35,12 @@ namespace Android.Gms.Tasks
         public override Task AddOnSuccessListener(App.Activity activity, IOnSuccessListener l)
         {
             activity.RunOnUiThread(() => l.OnSuccess(result));
+            return this;
+        }
+
+        public override Task AddOnCompleteListener(IOnCompleteListener l)
+        {
+            l.OnComplete(this);
             return this;
         }
     }

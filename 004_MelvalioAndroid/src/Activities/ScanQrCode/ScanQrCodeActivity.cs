@@ -84,6 +84,15 @@ namespace Melvalio.Android.Activities.ScanQrCode
             }), MainExecutor);
         }
 
+        private class CloseProxyListener : Java.Lang.Object, global::Android.Gms.Tasks.IOnCompleteListener
+        {
+            private readonly IImageProxy proxy;
+
+            public CloseProxyListener(IImageProxy proxy) { this.proxy = proxy; }
+
+            public void OnComplete(global::Android.Gms.Tasks.Task task) { proxy.Close(); }
+        }
+
         public bool IsAnalyzing { get; set; }
 
         public void Analyze(IImageProxy imageProxy)
@@ -100,7 +109,9 @@ namespace Melvalio.Android.Activities.ScanQrCode
                 {
                     var x = InputImage.FromMediaImage(image, imageProxy.ImageInfo.RotationDegrees);
 
-                    scanner.Process(x).AddOnSuccessListener(this, this);
+                    scanner.Process(x).AddOnSuccessListener(this, this).AddOnCompleteListener(new CloseProxyListener(imageProxy));
+
+                    return;
                 }
             }
 
