@@ -35,6 +35,8 @@ namespace Melvalio.Android.Activities
 		bool _isRangeCard;
 		float _rangeCardAngle;
 
+		SensorValueChangedEventHandler sensorValueChangedHandler;
+
         protected override void OnCreate(Bundle savedInstanceState)
 		{
 			RequestWindowFeature(WindowFeatures.NoTitle);
@@ -72,7 +74,7 @@ namespace Melvalio.Android.Activities
 				lblAngle.Text = Plugin.Settings.CrossSettings.Current.TryGetValueOrDefault("ShootingAngle", 0f).ToString("0") + "°";
 			}
 
-			CrossDeviceMotion.Current.SensorValueChanged += (sender, e) =>
+			sensorValueChangedHandler = (sender, e) =>
 			{
 				if (e.SensorType == MotionSensorType.Accelerometer)
 				{
@@ -93,6 +95,7 @@ namespace Melvalio.Android.Activities
 					});
 				}
 			};
+			CrossDeviceMotion.Current.SensorValueChanged += sensorValueChangedHandler;
 
 			this.btnSave.Click += (sender, args) =>
 			{
@@ -200,6 +203,13 @@ namespace Melvalio.Android.Activities
             base.OnPause();
 
             CrossDeviceMotion.Current.Stop(MotionSensorType.Accelerometer);
+        }
+
+        protected override void OnDestroy()
+        {
+            CrossDeviceMotion.Current.SensorValueChanged -= sensorValueChangedHandler;
+
+            base.OnDestroy();
         }
 	}
 }
