@@ -383,7 +383,7 @@ namespace Melvalio.Android.Activities.ZeroAngle
                 if (requestCode == 2)
                 {
                     var inputs = new Inputs(units, outputUnits);
-                    var impactInputItems = InputHelper.GetInputsForZeroRange(inputs).Where(m => m.InputName == "ImpactWindage" || m.InputName == "ImpactHeight");
+                    var impactInputItems = InputHelper.GetInputsForZeroRange(inputs).Where(m => (m.InputName == "ImpactWindage" || m.InputName == "ImpactHeight") && sliderViews.ContainsKey(m.InputName));
                     foreach (var input in impactInputItems)
                     {
                         var slider = sliderViews[input.InputName];
