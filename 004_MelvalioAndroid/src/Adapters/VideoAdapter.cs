@@ -55,7 +55,8 @@ namespace Melvalio.Android.Adapters
         }
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
         {
-            container.RemoveView((View)@object);
+            if (@object is View view)
+                container.RemoveView(view);
         }
         private class DummyView : Java.Lang.Object { }
     }
