@@ -84,9 +84,9 @@ namespace Melvalio.Android
             };
             btnSave.Click += (sender, args) =>
             {
-                if (!string.IsNullOrEmpty(txtBaselineTemperature.Text))
+                float temp;
+                if (!string.IsNullOrEmpty(txtBaselineTemperature.Text) && float.TryParse(txtBaselineTemperature.Text, out temp))
                 {
-                    var temp = float.Parse(txtBaselineTemperature.Text);
                     CrossSettings.Current.AddOrUpdateValue("BaselineTemperature", temp);
                 }
                 if (!string.IsNullOrEmpty(favoriteId))
