@@ -29,7 +29,7 @@ namespace Melvalio.Android
             message.Data.TryGetValue("Message", out var messageString);
             message.Data.TryGetValue("MetaData", out var metadata);
 
-            var meta = JsonConvert.DeserializeObject<JObject>(metadata);
+            var meta = JsonConvert.DeserializeObject<JObject>(metadata ?? "{}");
             var pictureUrl = meta["pictureUrl"]?.Value<string>();
             var includesPictureUrl = !string.IsNullOrEmpty(pictureUrl);
             var httpUrl = meta["url"]?.Value<string>();
@@ -120,7 +120,7 @@ namespace Melvalio.Android
             var message = intent2.GetStringExtra("Message");
             var title = intent2.GetStringExtra("Title");
             var metadata = intent2.GetStringExtra("MetaData");
-            var meta = JsonConvert.DeserializeObject<JObject>(metadata ?? "");
+            var meta = JsonConvert.DeserializeObject<JObject>(metadata ?? "{}");
             var pictureUrl = meta["pictureUrl"]?.Value<string>();
             var httpUrl = meta["url"]?.Value<string>();
 
