@@ -281,6 +281,15 @@ namespace Melvalio.Android
               Task.Run(async () => await AmmunitionTypes.PullAsync(false, null, true));
             }
 
+            if (!categorydb.Any())
+            {
+              await Categories.PullAsync(true);
+            }
+            else
+            {
+              Task.Run(async () => await Categories.PullAsync(false, null, true));
+            }
+
             if (!cartridgedb.Any())
             {
               await Cartridges.PullAsync(true);
@@ -505,12 +514,12 @@ namespace Melvalio.Android
             {
               var inputs = new Inputs(inputUnits, outputUnits, isStandard);
               int maxRange = (int)InputNames.MaxRangeDefault(inputUnits, isStandard);              
-              int.TryParse(txtMaxRange.Text, out maxRange);
+              if (float.TryParse(txtMaxRange.Text, out float parsedMaxRange)) maxRange = (int)parsedMaxRange;
               CrossSettings.Current.AddOrUpdateValue("MaxRange", (float)ObnoliaMath.Clamp(maxRange, inputs.MaxRangeMin, inputs.MaxRangeMax, inputs.MaxRangePrecision));
               CrossSettings.Current.AddOrUpdateValue("TableMaxRange", (float)ObnoliaMath.Clamp(maxRange, inputs.MaxRangeMin, inputs.MaxRangeMax, inputs.MaxRangePrecision));
 
               int interval = (int)InputNames.IntervalDefault(inputUnits, isStandard);
-              int.TryParse(txtInterval.Text, out interval);
+              if (float.TryParse(txtInterval.Text, out float parsedInterval)) interval = (int)parsedInterval;
               CrossSettings.Current.AddOrUpdateValue("Interval", (float)ObnoliaMath.Clamp(interval, inputs.IntervalMin, inputs.IntervalMax, inputs.IntervalPrecision));
               CrossSettings.Current.AddOrUpdateValue("TableInterval", (float)ObnoliaMath.Clamp(interval, inputs.IntervalMin, inputs.IntervalMax, inputs.IntervalPrecision));
 
