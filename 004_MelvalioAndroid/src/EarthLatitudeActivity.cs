@@ -82,6 +82,8 @@ namespace Melvalio.Android
                 catch (Exception)
                 {
                     swUseGps.Checked = false;
+                    if (IsFinishing || IsDestroyed)
+                        return;
                     new AlertDialog.Builder(this)
                                     .SetTitle("Failed")
                                     .SetMessage("Failed to get GPS location")
