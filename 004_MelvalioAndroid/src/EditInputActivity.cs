@@ -171,6 +171,7 @@ namespace Melvalio.Android
             parent.RemoveView(llLeftTwist);
 
             var index = llContainer.IndexOfChild(sliderViews["BarrelTwist"]);
+            llContainer.AddView(llLeftTwist, index == -1 ? -1 : index + 1);
             if(index != -1 && sliderViews["BarrelTwist"].Visibility == ViewStates.Gone)
             {
                 llLeftTwist.Visibility = ViewStates.Gone;
