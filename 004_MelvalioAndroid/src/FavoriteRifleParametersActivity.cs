@@ -338,6 +338,7 @@ namespace Melvalio.Android
 			var index = llContainer.IndexOfChild(sliderViews["BarrelTwist"]);
 			if (index != -1)
 			{
+				llContainer.AddView(llLeftTwist, index + 1);
 				if (sliderViews["BarrelTwist"].Visibility == ViewStates.Gone)
 				{
 					llLeftTwist.Visibility = ViewStates.Gone;
