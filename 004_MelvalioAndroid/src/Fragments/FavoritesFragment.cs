@@ -93,7 +93,20 @@ namespace Melvalio.Android.Fragments
 			if (resultCode != Result.Ok || requestCode != 1 || string.IsNullOrEmpty(qrCode))
 				return;
 
-			var favorite = JsonConvert.DeserializeObject<Favorite>(QRCodeHelper.DecompressString(qrCode));
+			Favorite favorite;
+			try
+			{
+				favorite = JsonConvert.DeserializeObject<Favorite>(QRCodeHelper.DecompressString(qrCode));
+			}
+			catch (Exception)
+			{
+				favorite = null;
+			}
+			if (favorite == null)
+			{
+				Toast.MakeText(Activity, "This QR code is not a favorite", ToastLength.Short).Show();
+				return;
+			}
 			favorite.Id = Guid.NewGuid().ToString();
 			favorite.UserId = PreferencesHelper.GetJson<MyInfoViewModel>("SsoUser", "")?.Id;
 			favorite.DateCreatedUtc = favorite.DateUpdatedUtc = DateTime.UtcNow;
