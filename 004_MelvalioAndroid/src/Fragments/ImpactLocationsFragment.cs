@@ -65,6 +65,8 @@ namespace Melvalio.Android.Fragments
 
         private void FilterList()
         {
+            if (adapter == null)
+                return;
             adapter.items = adapter?.allItems?.Where(m => m.Title?.ToLower().Contains(txtSearch?.Text?.ToLower()) == true || m.FavoriteName?.ToLower().Contains(txtSearch?.Text?.ToLower()) == true)?.ToList() ?? new();
             adapter.NotifyDataSetChanged();
         }
@@ -104,9 +106,9 @@ namespace Melvalio.Android.Fragments
                 }
 
                 ParentActivity.HideProgressDialog();
-
-                srlRefreshGroupAnalyses.Refreshing = false;
             }
+
+            srlRefreshGroupAnalyses.Refreshing = false;
 
             List<GroupAnalysis> groupAnalyses = (await BaseActivity.GroupAnalyses.ToListAsync()).OrderByDescending(m => m.DateCreatedUtc).ToList();
 
