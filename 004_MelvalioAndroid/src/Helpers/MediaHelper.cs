@@ -258,13 +258,25 @@ namespace Melvalio.Android.Helpers
             else
             {
                 string file = uri.ToString();
-                string[] filePath = { file.Split(new string[] {"%3A"}, StringSplitOptions.None )[1] };
+                string[] fileParts = file.Split(new string[] {"%3A"}, StringSplitOptions.None );
+                if (fileParts.Length < 2)
+                {
+                    cursor.Close();
+                    return null;
+                }
+                string[] filePath = { fileParts[1] };
                 var cursorr = Application.Context.ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, new[] { MediaStore.Images.Media.InterfaceConsts.Data, MediaStore.Images.Media.InterfaceConsts.Id, MediaStore.Images.Media.InterfaceConsts.DisplayName}, "_id=?", filePath, null);
                 int dataindex = cursorr.GetColumnIndex(MediaStore.Images.Media.InterfaceConsts.Data);
 
                 if (cursorr.MoveToFirst())
                 {
                     sourcePath = cursorr.GetString(dataindex);
+                }
+                if (sourcePath == null)
+                {
+                    cursorr.Close();
+                    cursor.Close();
+                    return null;
                 }
                 System.IO.File.Copy(sourcePath, path);
                 Bitmap bitmap = LoadResizeAndRotateBitmap(path, CompressedLongDimension);
