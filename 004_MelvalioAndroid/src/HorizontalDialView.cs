@@ -241,6 +241,9 @@ namespace Melvalio.Android
                 }
             }
 
+            if (pos > -1 && adapter.Items[pos] == previousSelectedItem)
+                this.fireChangeEvent = true;
+
             lvDial.Post(() =>
             {
                 var layoutManager = lvDial.GetLayoutManager() as LinearLayoutManager;
