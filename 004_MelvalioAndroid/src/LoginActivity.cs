@@ -67,6 +67,7 @@ namespace Melvalio.Android
 				{
 					ShowProgressDialog(true);
 					var forgotTask = new ServiceApi(false).ForgotPassword(view.FindViewById<EditText>(Resource.Id.txt_email).Text);
+					forgotTask.HandleError(this, true);
 					forgotTask.ContinueWith(task =>
 					{
 						RunOnUiThread(() =>
@@ -80,7 +81,7 @@ namespace Melvalio.Android
 								})
 								.Show();
 						});
-					});
+					}, TaskContinuationOptions.OnlyOnRanToCompletion);
 				}).Show();
 			};
 
