@@ -104,7 +104,7 @@ namespace Melvalio.Android
 
 		public override View GetDropDownView (int position, View convertView, ViewGroup parent)
 		{
-			if (GetDropDownViewCallback == null)
+			if (GetDropDownViewCallback == null || items.Count == 0)
 			{
 				return base.GetDropDownView (position, convertView, parent);
 			}
