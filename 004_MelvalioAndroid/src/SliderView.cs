@@ -303,7 +303,8 @@ namespace Melvalio.Android
 
 			var value = Math.Round((double)(sbValue + ((double)minimum * factor)) / factor, precision, MidpointRounding.AwayFromZero);
 
-			if (decimal.Parse(input.Text.TrimEnd(".".ToCharArray())) != decimal.Parse(value.ToString(), System.Globalization.NumberStyles.Float))
+			decimal currentValue;
+			if (!decimal.TryParse(input.Text.TrimEnd(".".ToCharArray()), out currentValue) || currentValue != decimal.Parse(value.ToString(), System.Globalization.NumberStyles.Float))
 			{
 				if (SliderIncrement > 1)
 				{
@@ -351,6 +352,7 @@ namespace Melvalio.Android
             lblUnits.Visibility = ViewStates.Visible;
             txtValue.InputType = InputTypes.ClassNumber;
 			Max = _zeroRangeMax;
+			Min = _zeroRangeMin;
 			Precision = _zeroRangePrecision;
 			ButtonPrecision = _zeroRangeButtonPrecision;
 			swUseZeroAngle.Checked = false;
