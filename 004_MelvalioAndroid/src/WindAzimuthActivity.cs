@@ -91,8 +91,8 @@ namespace Melvalio.Android
             lblDegrees.Text = $"{windDirection.ToString("0")}{(char)0x00B0}";
 
             if (!isSupported) {
+                rlStartStop.Visibility = ViewStates.Invisible;
                 if(Preferences.Get("ShowNoCompass", true)) {
-                    rlStartStop.Visibility = ViewStates.Invisible;
 
                     var alert = new AlertDialog.Builder(this);
                     alert.SetTitle("No compass");
@@ -141,6 +141,12 @@ namespace Melvalio.Android
         {
             base.OnPause();
             Compass.Default.Stop();
+        }
+
+        protected override void OnDestroy()
+        {
+            Compass.Default.ReadingChanged -= Compass_ReadingChanged;
+            base.OnDestroy();
         }
 
         float[] LowPass(float[] input, float[] output)
