@@ -61,9 +61,14 @@ namespace Melvalio.SDK.Services
             string endpointManager = new EndpointManager().GetEndpointForClientName("Melvalio eCom Store");
             _overrideBaseUrlWithThisUrl = endpointManager;
 
-            await PostAsync<object>($"/api/Account/CreateLocalProfile", model);
-
-            _overrideBaseUrlWithThisUrl = null;
+            try
+            {
+                await PostAsync<object>($"/api/Account/CreateLocalProfile", model);
+            }
+            finally
+            {
+                _overrideBaseUrlWithThisUrl = null;
+            }
         }
 
         public async Task<CustomerProfileViewModel> GetEcomCustomerAsync(string id)
@@ -71,10 +76,14 @@ namespace Melvalio.SDK.Services
             string endpointManager = new EndpointManager().GetEndpointForClientName("Melvalio eCom Store");
             _overrideBaseUrlWithThisUrl = endpointManager;
 
-            var results = await GetAsync<CustomerProfileViewModel>($"/api/Customer?guidId={id}");
-
-            _overrideBaseUrlWithThisUrl = null;
-            return results;
+            try
+            {
+                return await GetAsync<CustomerProfileViewModel>($"/api/Customer?guidId={id}");
+            }
+            finally
+            {
+                _overrideBaseUrlWithThisUrl = null;
+            }
         }
 
         public async Task<List<DropDownListModel>?> GetDealersRetailersFromSupportAsync()
