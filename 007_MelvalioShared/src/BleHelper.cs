@@ -120,6 +120,7 @@ namespace Melvalio.Shared
             catch (Exception)
             {
                 //Connect Failed.
+                throw;
             }
             
             var services = (await device.GetServicesAsync()).ToList();
