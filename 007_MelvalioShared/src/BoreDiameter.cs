@@ -2,6 +2,7 @@ using Melvalio.Shared.Models;
 using Melvalio.Shared.UnitConversion;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnitsNet;
 
@@ -18,7 +19,7 @@ namespace Melvalio.Shared
             float diameter = 0;
             var match = diameters.FirstOrDefault(m => m.Name == text);
             float boreDiameter = 0;
-            bool result = float.TryParse(text.Replace(",", "."), out boreDiameter);
+            bool result = float.TryParse(text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out boreDiameter);
 
             if (units == UnitOfMeasure.English)
             {
