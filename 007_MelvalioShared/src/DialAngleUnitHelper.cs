@@ -35,10 +35,11 @@ namespace Melvalio.Shared
 			if (minutes == 60)
             {
 				hours = (hours + 1) % 12;
+				minutes = 0;
 			}
 
 			hours = hours == 0 ? 12 : hours;
-			return $"{hours}:00";           
+			return $"{hours}:{minutes:00}";           
         }
     }
 }
