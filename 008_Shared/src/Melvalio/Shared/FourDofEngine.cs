@@ -583,8 +583,6 @@ namespace Melvalio.Shared
                     TargetCoord = (HTE_Outputs.MelvalioResults[index].Trajectory - TrajCoord) *
                          HTE_cos(HTE_Inputs.ShootingAngle);
 
-                    HTE_Outputs.MelvalioResults[index].Trajectory = TargetCoord;
-
                     ReCalcDrop(ScopeAdj,
                                HTE_Outputs.MelvalioResults[index].Trajectory,
                                YCoord,
@@ -1289,8 +1287,6 @@ namespace Melvalio.Shared
                         TrajCoord = YCoord * HTE_sin(HTE_Inputs.ShootingAngle);
                         TargetCoord = (HTE_Outputs.MelvalioResults[index].Trajectory - TrajCoord) *
                              HTE_cos(HTE_Inputs.ShootingAngle);
-
-                        HTE_Outputs.MelvalioResults[index].Trajectory = TargetCoord;
 
                         ReCalcDrop(ScopeAdj,
                                    HTE_Outputs.MelvalioResults[index].Trajectory,
