@@ -25,6 +25,8 @@ namespace Melvalio.Android
         int Angle;
         int previousAngle;
 
+        SensorValueChangedEventHandler sensorValueChangedHandler;
+
         public ImageButton btnBack { get; set; }
         public ImageView imgCompass { get; set; }
         public RelativeLayout rlCompass { get; set; }
@@ -88,7 +90,7 @@ namespace Melvalio.Android
             float[] accelVals = null;
             float[] compassVals = null;
 
-            CrossDeviceMotion.Current.SensorValueChanged += (sender, e) =>
+            sensorValueChangedHandler = (sender, e) =>
             {
                 if (e.SensorType == MotionSensorType.Accelerometer)
                 {
@@ -119,6 +121,7 @@ namespace Melvalio.Android
                     }
                 }
             };
+            CrossDeviceMotion.Current.SensorValueChanged += sensorValueChangedHandler;
 
             btnSave.Click += (sender, args) =>
             {
@@ -213,6 +216,13 @@ namespace Melvalio.Android
             base.OnPause();
             CrossDeviceMotion.Current.Stop(MotionSensorType.Accelerometer);
             CrossDeviceMotion.Current.Stop(MotionSensorType.Magnetometer);
+        }
+
+        protected override void OnDestroy()
+        {
+            CrossDeviceMotion.Current.SensorValueChanged -= sensorValueChangedHandler;
+
+            base.OnDestroy();
         }
     }
 }
