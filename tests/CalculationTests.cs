@@ -56,6 +56,25 @@ namespace Melvalio.Tests
         }
 
         [Fact]
+        public void AnAngledShotIsSolvedAlikeFromMetricInputs()
+        {
+            Preferences.Set("Distance", 800f);
+            Preferences.Set("ShootingAngle", 20f);
+            Preferences.Set("Pressure", 29.92f);
+            Preferences.Set("Temperature", 59f);
+            var english = new HteHelper().CalculateHud4Dof(TestBullets.FourDof(), null, ResultsIn.MOA);
+            Preferences.Set("InputUnits", (int)UnitOfMeasure.Metric);
+            Preferences.Set("MVelocity", 792.48f);
+            Preferences.Set("SightHeight", 3.81f);
+            Preferences.Set("BarrelTwist", 254f);
+            Preferences.Set("BoreDiameter", 7.8232f);
+            var metric = new HteHelper().CalculateHud4Dof(TestBullets.FourDof(), null, ResultsIn.MOA);
+
+            Assert.InRange(english.ComeUpMoa, 20, 30);
+            Assert.Equal(english.ComeUpMoa, metric.ComeUpMoa, 1);
+        }
+
+        [Fact]
         public void TablesFollowRangeAndTheSummaryShowsTheInputs()
         {
             Preferences.Set("MaxRange", 600f);

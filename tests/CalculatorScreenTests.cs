@@ -8,6 +8,7 @@ using Melvalio.Android.Activities;
 using Melvalio.Android.Activities.AxialFormFactorType;
 using Melvalio.Android.Activities.CalculateAxialFormFactor;
 using Melvalio.Android.Activities.ChooseCalculator;
+using Melvalio.Android.Activities.CustomImpactUnits;
 using Melvalio.Android.Activities.ListSelection;
 using Melvalio.Android.Activities.RangeCard;
 using Melvalio.Android.Activities.RangeCards;
@@ -110,6 +111,7 @@ namespace Melvalio.Tests
             // back to US Standard with a .308 bore, saved: converted once
             edit = OpenEdit(hud);
             Assert.True(StandIn.Tap(edit.btnRifle));
+            Assert.True(edit.FindViewById(Resource.Id.llLeftTwist)?.IsShown);
             Pick(edit, edit.rlBoreDiameter, ".308");
             Assert.True(StandIn.Tap(edit.btnShot));
             Pick(edit, edit.rlInputUnits, "US Standard");
@@ -187,6 +189,23 @@ namespace Melvalio.Tests
             StandIn.Type(dialog.FindViewById<EditText>(Resource.Id.txtEditText), "3828"); // the dial's maximum
             Assert.True(StandIn.Tap(dialog.GetButton((int)DialogButtonType.Positive)));
             Assert.True(StandIn.RunUntil(() => float.Parse(hud.lblComeUp.Text) > 600));
+        }
+
+        [Fact]
+        public void TheAtmosphericZeroTakesANewImpactUnit()
+        {
+            var hud = OpenHud(true);
+            Assert.True(StandIn.Tap(hud.btnEditInputBottom));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is EditInputActivity));
+            var zero = Slider(StandIn.CurrentActivity, "ZeroRange");
+            Assert.True(StandIn.Tap(zero.swUseZeroAngle));
+            Assert.True(StandIn.Tap(zero.btnFindZeroAngle));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ZeroAngleActivity));
+            var screen = (ZeroAngleActivity)StandIn.CurrentActivity;
+            Assert.True(StandIn.Tap(screen.btnUnits));
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is CustomImpactUnitsActivity));
+            StandIn.PressBack();
+            Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == screen));
         }
 
         [Fact]

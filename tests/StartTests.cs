@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
@@ -85,6 +86,24 @@ namespace Melvalio.Tests
             Assert.Equal("Tutorials and support", home.FindViewById<TextView>(Resource.Id.lblDetails).Text);
             Assert.True(StandIn.Tap(home.FindViewById(Resource.Id.btnWebInfo)));
             Assert.StartsWith("Open the Melvalio website", home.FindViewById<TextView>(Resource.Id.lblDetails).Text);
+        }
+
+        [Fact]
+        public void APasswordResetIsSentOnlyForAKnownEmail()
+        {
+            RequestReset("shooter@example.com");
+            Assert.True(StandIn.RunUntil(() => StandIn.Dialogs.OfType<AlertDialog>().Any(d => d.Title == "Email Sent")));
+
+            RequestReset("nobody@example.com");
+            Assert.True(StandIn.RunUntil(() => StandIn.Dialogs.OfType<AlertDialog>().Any(d => d.Title == "Error")));
+            Assert.Single(StandIn.Dialogs.OfType<AlertDialog>(), d => d.Title == "Email Sent");
+
+            void RequestReset(string email)
+            {
+                StandIn.Type(_login.txtEmail, email);
+                Assert.True(StandIn.Tap(_login.btnForgotPassword));
+                Assert.True(StandIn.Tap(StandIn.Dialogs.OfType<AlertDialog>().Last().GetButton((int)DialogButtonType.Positive)));
+            }
         }
 
         [Fact]
