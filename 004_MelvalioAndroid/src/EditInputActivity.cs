@@ -183,7 +183,7 @@ namespace Melvalio.Android
             btnEditUnits.Click += (sender, e) => 
             {
                 var intent = new Intent(this, typeof(CustomUnitsActivity));
-                StartActivityForResult(intent, 8);
+                StartActivityForResult(intent, (int)RequestCode.EditUnitsResult);
             };
         }
 
