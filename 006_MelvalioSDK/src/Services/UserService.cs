@@ -58,8 +58,8 @@ namespace Melvalio.SDK.Services
 
         public async Task CreateEcomCustomerAsync(MelvalioSsoUser model)
         {
-            string endpointManager = new EndpointManager().GetEndpointForClientName("Melvalio eCom Store");
-            _overrideBaseUrlWithThisUrl = endpointManager;
+            string endpointUrl = new EndpointManager().GetEndpointForClientName("Melvalio eCom Store");
+            _overrideBaseUrlWithThisUrl = endpointUrl;
 
             try
             {
@@ -73,8 +73,8 @@ namespace Melvalio.SDK.Services
 
         public async Task<CustomerProfileViewModel> GetEcomCustomerAsync(string id)
         {
-            string endpointManager = new EndpointManager().GetEndpointForClientName("Melvalio eCom Store");
-            _overrideBaseUrlWithThisUrl = endpointManager;
+            string endpointUrl = new EndpointManager().GetEndpointForClientName("Melvalio eCom Store");
+            _overrideBaseUrlWithThisUrl = endpointUrl;
 
             try
             {
@@ -88,8 +88,8 @@ namespace Melvalio.SDK.Services
 
         public async Task<List<DropDownListModel>?> GetDealersRetailersFromSupportAsync()
         {
-            string endpointManager = new EndpointManager().GetEndpointForClientName("Melvalio Support");
-            _overrideBaseUrlWithThisUrl = endpointManager;
+            string endpointUrl = new EndpointManager().GetEndpointForClientName("Melvalio Support");
+            _overrideBaseUrlWithThisUrl = endpointUrl;
 
             var results = await GetAsync<List<DropDownListModel>>($"/api/Organizations/Dealers");
 
