@@ -66,14 +66,19 @@ namespace Melvalio.Android.Activities.ImpactLocationCamera
 
         protected override void OnPause()
         {
+            ReleaseCamera();
+
+            base.OnPause();
+        }
+
+        void ReleaseCamera()
+        {
             if (camera != null)
             {
                 camera.StopPreview();
                 camera.Release();
                 camera = null;
             }
-
-            base.OnPause();
         }
 
         public void SetupViewBindings()
@@ -190,12 +195,7 @@ namespace Melvalio.Android.Activities.ImpactLocationCamera
         /// <param name="surface">The surface</param>
         public bool OnSurfaceTextureDestroyed(SurfaceTexture surface)
         {
-            if (camera != null)
-            {
-                camera.StopPreview();
-                camera.Release();
-                camera = null;
-            }
+            ReleaseCamera();
             return true;
         }
 
