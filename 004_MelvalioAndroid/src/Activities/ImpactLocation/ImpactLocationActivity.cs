@@ -294,7 +294,7 @@ namespace Melvalio.Android.Activities.ImpactLocation
                     sw.Stop();
                     var imageTime = sw.ElapsedMilliseconds;
 
-                    if (image == null || image.Photo == null || group == null || markers == null)
+                    if (image == null || image.Photo == null || markers == null)
                     {
                         Finish();
                         return;
