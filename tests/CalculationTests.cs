@@ -148,6 +148,15 @@ namespace Melvalio.Tests
             Assert.All(table.Skip(1).Zip(table), m => Assert.True(m.First.ComeUpMoa > m.Second.ComeUpMoa));
             Assert.True(found.IsSolutionValid);
             Assert.InRange(found.AxialFormFactor, 1.038f, 1.042f);
+
+            // A load whose velocity follows the temperature is solved with the same adjusted velocity as its table.
+            favorite.HasSensitivityFactor = true;
+            favorite.SensitivityFactor = 2;
+            favorite.BaselineTemperature = 20;
+            measured = AxialFormFactorViewModel.GetAxialFormFactors(TestBullets.FourDof(), favorite).Single(m => Math.Abs(m.AxialFormFactor - 1.04f) < 0.001f);
+            found = AxialFormFactorCalculationResult.GetAxialFormFactorFromActualComeUp(TestBullets.FourDof(), favorite,
+                new AxialFormFactorNumbers { Value = measured.ComeUpMoa, Units = ResultsIn.MOA });
+            Assert.InRange(found.AxialFormFactor, 1.038f, 1.042f);
         }
 
         [Fact]

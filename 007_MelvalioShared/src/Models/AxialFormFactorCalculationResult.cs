@@ -109,6 +109,7 @@ namespace Melvalio.Shared.Models
             model.UserInput.GunBoreDiameter = (float)favorite.BoreDiameter;
             model.UserInput.GunBarrelTwist = (float)favorite.BarrelTwist;
             model.UserInput.MuzzleVelocity = (float)favorite.MVelocity;
+            model = LocalSettings.AdjustForSensitivityFactor(model, favorite);
             model.UserInput.SightHeight = (float)favorite.SightHeight;
             model.UserInput.ZeroRange = (float)favorite.ZeroRange;
             model.UserInput.ZeroRangeOption = favorite.UseZeroAngle ? 2 : 1;
