@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Android.App;
 using Android.Content;
@@ -281,6 +282,20 @@ namespace Melvalio.Tests
             Assert.True(StandIn.Tap(speed.btnSave));
             // The speed dial holds tenths: the timed 1.48 mph lands on 1.5.
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == moving && moving.lblTargetSpeed.Text == "1.50 MPH"));
+            // A timer started and left by the screen's or the phone's back button stops with the screen.
+            foreach (var leave in new Action<TargetSpeedActivity>[] { s => StandIn.Tap(s.btnBack), s => StandIn.PressBack() })
+            {
+                Assert.True(StandIn.Tap(moving.rlTargetSpeed));
+                Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is TargetSpeedActivity s && s != speed));
+                speed = (TargetSpeedActivity)StandIn.CurrentActivity;
+                Assert.True(StandIn.Tap(speed.btnStartStop));
+                Assert.True(StandIn.RunUntil(() => float.TryParse(speed.txtTime.Text, out var t) && t > 0));
+                leave(speed);
+                Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity == moving));
+                StandIn.RunUntil(() => false, 100);
+                var left = speed.txtTime.Text;
+                Assert.False(StandIn.RunUntil(() => speed.txtTime.Text != left, 300));
+            }
             Assert.True(StandIn.Tap(moving.swMovingTargetEnable));
             Assert.True(StandIn.Tap(moving.btnSave));
             Assert.True(StandIn.RunUntil(() => StandIn.CurrentActivity is ChooseCalculatorActivity));

@@ -86,10 +86,10 @@ namespace Melvalio.Android
 
         private void AddBackClick()
         {
-            stopwatch.Stop();
-            timer.Stop();
             btnBack.Click += (sender, e) =>
             {
+                stopwatch.Stop();
+                timer.Stop();
                 Finish();
             };
         }
@@ -314,6 +314,12 @@ namespace Melvalio.Android
                 CalculateMoverSpeed();
 
             }
+        }
+
+        protected override void OnDestroy()
+        {
+            timer.Stop();
+            base.OnDestroy();
         }
 
     }
