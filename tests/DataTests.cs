@@ -37,6 +37,21 @@ namespace Melvalio.Tests
         }
 
         [Fact]
+        public void AFixedSizeQueueKeepsTheLastValuesOfTwoWriters()
+        {
+            for (var round = 0; round < 5; round++)
+            {
+                var queue = new FixedSizeQueue<double>(10);
+                Parallel.Invoke(() => { for (var i = 1; i <= 1000000; i++) queue.Enqueue(i); },
+                    () => { for (var i = 1; i <= 1000000; i++) queue.Enqueue(-i); });
+
+                // What is left of each writer is its last values, in the order written.
+                Assert.Equal(10, queue.Count(v => v != 0));
+                Assert.All(queue.GroupBy(Math.Sign), w => Assert.Equal(Enumerable.Range(1000001 - w.Count(), w.Count()).Select(v => v * (double)w.Key), w));
+            }
+        }
+
+        [Fact]
         public void UnitConversionsLimitsAndDefaults()
         {
             // corrections at range: 1 mil = 3.6 in at 100 yd (10 cm at 100 m), 1 true MOA = 1.047 in

@@ -14,10 +14,9 @@ namespace Melvalio.Shared
 
         public new void Enqueue(T item)
         {
-            base.Enqueue(item);
-
             lock (lockObj)
             {
+                base.Enqueue(item);
                 while (Count > Size)
                 {
                     Dequeue();
